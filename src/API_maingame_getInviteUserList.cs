@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using MsgPack;
+
+//------------------------------------------------------
+//発見一覧情報取得
+//PP_maingame_getInviteUserList
+//------------------------------------------------------
+public class API_maingame_getInviteUserList : ApiParserBase
+{
+    public class result
+    {
+        public List<userList> userList = new List<userList>();
+	}
+    
+    public class userList
+    {
+        //ユーザーID
+        public int USER_ID;
+		//ユーザー名
+		public int USER_NAME;
+		public string ICON_FILE_PATH;
+		public string LOGIN_DATE;
+	}
+    
+}

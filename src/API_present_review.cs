@@ -1,0 +1,10 @@
+using P31RestKit;
+
+public class API_present_review : ApiParserBase
+{
+
+	public class result
+	{
+		public int errorCode;
+	}
+}

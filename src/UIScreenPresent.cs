@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using SmartLibLib;
+using DeviceKit.MiniJSONLib;
+
+using WeldaNex;
+using DR.Async;
+using DR;
+
+/// <summary>
+/// プレゼント画面クラス
+/// </summary>
+public class UIScreenPresent : SAUIScreenBase
+{
+
+	protected override void UIInit ()
+	{
+		base.StartCoroutine(LoadEndWait());
+	}
+
+	//===============================================================
+	// SUB
+	//===============================================================
+    /// <summary>
+    /// ロード待ち
+    /// </summary>
+    /// <returns></returns>
+    private IEnumerator LoadEndWait()
+    {
+		while(!GetComponent<SAUIOverFrameManager>().IsStateIdle)
+		{
+			yield return 0;
+		}
+
+		SetInitComplete();
+        yield return 0;
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIScreenTutorialGacha : WeldaNex.SAUIScreenBase
+{
+	protected override void UIInit ()
+	{
+        SetInitComplete();
+	}
+	
+}

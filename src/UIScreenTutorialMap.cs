@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIScreenTutorialMap : WeldaNex.SAUIScreenBase {
+
+	protected override void UIInit ()
+	{
+        SetInitComplete();
+	}
+}
