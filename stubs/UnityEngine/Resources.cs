@@ -44,7 +44,14 @@ namespace UnityEngine
 		/// <summary>プレハブにあるはずのオブジェクトを足す (type を持つ子 name)</summary>
 		public static Component AddPlaceholder(GameObject parent, string name, Type type)
 		{
-			return (Component)Placeholder(parent, name, type);
+			return Child(parent, name).AddComponent(type);
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			var child = new GameObject(name, parent.isAsset) { isPlaceholder = true };
+			child.transform.SetParent(parent.transform, false);
+			return child;
 		}
 
 		static Object LoadText(string path, Type type)
@@ -130,8 +137,7 @@ namespace UnityEngine
 			{
 				return type.IsAbstract ? null : Activator.CreateInstance(type, true);
 			}
-			var child = new GameObject(fieldName, owner.isAsset) { isPlaceholder = true };
-			child.transform.SetParent(owner.transform, false);
+			var child = Child(owner, fieldName);
 			if (type == typeof(GameObject)) return child;
 			if (type == typeof(Transform)) return child.transform;
 			return child.AddComponent(type);
