@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
 
 //------------------------------------------------------
 //フェム図鑑情報取得

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
 
 //------------------------------------------------------
 //501 .エリア詳細情報取得API

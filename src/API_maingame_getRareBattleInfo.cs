@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
 
 //------------------------------------------------------
 //レアバトル開催情報取得

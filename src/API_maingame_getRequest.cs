@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
 
 //------------------------------------------------------
 //リクエスト取得API

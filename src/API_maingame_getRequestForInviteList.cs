@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
 
 //------------------------------------------------------
 //発見一覧情報取得

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using WeldaNex;
 
 public class UIAchivementClearObj_Cell : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using WeldaNex;
 
 public class UIAchivementObj_Cell : MonoBehaviour {

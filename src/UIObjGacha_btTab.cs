@@ -1,5 +1,5 @@
 using UnityEngine;
-using COLOR_CODE_LIST;
+using static COLOR_CODE_LIST;
 
 public class UIObjGacha_btTab : WeldaNex.SACustomBehaviour {
 

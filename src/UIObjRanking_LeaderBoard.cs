@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLibLib;
 
 
 public class UIObjRanking_LeaderBoard : AppCustomBehaviour

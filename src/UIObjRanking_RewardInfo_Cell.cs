@@ -1,11 +1,7 @@
 using UnityEngine;
-using SmartLibLib;
 using DeviceKit.MiniJSONLib;
 using System.Collections.Generic;
 
-using WeldaNex.Debug;
-using DR.Async;
-using DR;
 
 public class UIObjRanking_RewardInfo_Cell : AppCustomBehaviour
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
-using SmartLibLib;
+using WeldaNex;
 using DeviceKit.MiniJSONLib;
 
-using DR;
-using DR.Async;
-using WeldaNex.Debug;
 
 public class UIObjRanking_RewardInfo_Unit : SACustomBehaviour
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using WeldaNex;
-using SALocal;
-using SAApi;
-using SAData;
-using SAMessage;
 
 public class UIObj_GachaFrame : SACustomBehaviour
 {

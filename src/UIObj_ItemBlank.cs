@@ -1,9 +1,5 @@
 using UnityEngine;
 using WeldaNex;
-using SALocal;
-using SAApi;
-using SAData;
-using SAMessage;
 
 public class UIObj_ItemBlank : AppCustomBehaviour {
 

@@ -1,9 +1,5 @@
 using UnityEngine;
-using SA;
 using WeldaNex;
-using SALocal;
-using SAData;
-using SAGUI;
 
 public class UIObj_MagicStoneListItem : AppCustomBehaviour
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using SA;
 using WeldaNex;
-using SALocal;
-using SAData;
-using SAGUI;
 
 public class UIObj_MagicStoneThumbnail : SACustomBehaviour
 {

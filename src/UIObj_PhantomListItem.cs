@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using WeldaNex;
-using SALocal;
-using SAGUI;
 
 public class UIObj_PhantomListItem : AppCustomBehaviour
 {

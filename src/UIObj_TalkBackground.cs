@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
-using SA;
 
 /// <summary>バトル画面の背景コントロールコンポーネント</summary>
 public class UIObj_TalkBackground : SACustomBehaviour

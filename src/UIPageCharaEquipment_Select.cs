@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DRWwwBase;
+using static DRWwwBase;
 using WeldaNex;
-using WeldaNex.UI;
-using WeldaNex.SAUIHelper;
 
 public class UIPageCharaEquipment_Select : UIPageAppBase
 {

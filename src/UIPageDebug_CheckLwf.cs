@@ -2,7 +2,6 @@ using UnityEngine;
 using WeldaNex;
 using System.Collections;
 using System.Collections.Generic;
-using MasterData;
 
 public class UIPageDebug_CheckLwf : UIPageAppBase
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using WeldaNex;
-using DRApi;
 
 public class UIPageFriend_Search : UIPageFriendBase
 {

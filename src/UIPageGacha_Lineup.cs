@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using WeldaNex;
-using DRWwwBase;
-using COLOR_CODE_LIST;
+using static DRWwwBase;
+using static COLOR_CODE_LIST;
 
 /// <summary>
 /// ガチャラインナップリストページ

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using WeldaNex;
-using DRWww;
 
 /// <summary>
 /// UIPageGacha_ResultSingleクラス

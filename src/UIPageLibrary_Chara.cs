@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
 using UnityEngine;
-using NSSystem;
 
 /// <summary>
 /// 図鑑トップページ

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //戦闘開始ページ管理

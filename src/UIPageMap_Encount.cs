@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
-using WebApiRequest;
 
 public class UIPageMap_Encount : UIPageAppBase
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
 using UnityEngine;
-using WebApiRequest;
 
 public class UIPageMap_EventMain : UIPageMap_Base
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using WeldaNex;
-using DR.Async;
-using DR;
 
 public class UIPageRanking_Main : UIPageAppBase
 {

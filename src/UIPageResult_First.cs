@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WeldaNex;
-using DRWwwManager;
+using static DRWwwManager;
 
 public class UIPageResult_First : UIPageAppBase
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DRWwwManager;
+using static DRWwwManager;
 using WeldaNex;
 
 public class UIPageResult_Main : UIPageAppBase

@@ -1,6 +1,6 @@
 using UnityEngine;
 using WeldaNex;
-using DRWwwManager;
+using static DRWwwManager;
 
 public class UIPageResult_NextButton : SAUIPageBase
 {

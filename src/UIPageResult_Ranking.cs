@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MaingameConstants;
+using static MaingameConstants;
 using WeldaNex;
 
 public class UIPageResult_Ranking : UIPageAppBase

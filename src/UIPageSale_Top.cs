@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
-using SACSUI;
 
 public class UIPageSale_Top : UIPageAppBase
 {

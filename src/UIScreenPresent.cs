@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SmartLibLib;
 using DeviceKit.MiniJSONLib;
 
 using WeldaNex;
-using DR.Async;
-using DR;
 
 /// <summary>
 /// プレゼント画面クラス

@@ -4,8 +4,6 @@ using DeviceKit.MiniJSONLib;
 using System.Collections.Generic;
 
 using WeldaNex;
-using DR.Async;
-using DR;
 using P31RestKit;
 
 public class UIScreenRanking : UIScreenAppBase

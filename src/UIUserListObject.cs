@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using WeldaNex;
-using DRApi;
 
 public class UIUserListObject : UIListObjectBase
 {

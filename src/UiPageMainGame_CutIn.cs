@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using WeldaNex;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //013 カットイン演出

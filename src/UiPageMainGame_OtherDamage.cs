@@ -1,6 +1,5 @@
 using UnityEngine;
 using WeldaNex;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //013 仲間の援護攻撃

@@ -1,6 +1,5 @@
 using UnityEngine;
 using WeldaNex;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //015 ポーズメニュー

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using WeldaNex;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //013 メイン開始

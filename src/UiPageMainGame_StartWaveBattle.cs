@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SA = WeldaNex.MiscUtility;
 
 /////////////////////////////////////////////////////////////////
 //013 ウェーブ戦開始

@@ -53,7 +53,11 @@ namespace WeldaNex
 		/// <summary>
 		/// 定義分用意することで特殊用途のプロジェクトに対応できる
 		/// </summary>
-		SUB_API_5 = 9
+		SUB_API_5 = 9,
+		/// <summary>
+		/// アプリ情報の取得
+		/// </summary>
+		GET_APP_INFO = 10
 	}
 
 	[System.Serializable]

@@ -75,6 +75,10 @@ namespace UnityEngine
 		internal virtual void DestroyNow() { destroyed = true; }
 	}
 
+	public class ScriptableObject : Object
+	{
+	}
+
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -219,8 +223,9 @@ namespace UnityEngine
 			if (destroyed) return;
 			if (activeInHierarchy) Engine.NotifyActivation(this, false);
 			foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
-			foreach (var c in components.ToArray()) c.DestroyNow();
+			foreach (var c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
 			transform.SetParent(null, false);
+			transform.destroyed = true;
 			destroyed = true;
 			Engine.Unregister(this);
 		}

@@ -8,6 +8,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -15,6 +18,8 @@ namespace UnityEngine
 	{
 		const string RESOURCE_ID_PREFIX = "RES_ID_";
 		const int MAX_FILL_DEPTH = 4;
+		const string PREFAB_VALUES = "Prefabs";
+		static JObject prefabValues;
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static Dictionary<string, Type> componentTypes;
 		static int fillDepth;
@@ -29,12 +34,12 @@ namespace UnityEngine
 			var key = type.FullName + ":" + path;
 			Object asset;
 			if (loaded.TryGetValue(key, out asset) && asset) return asset;
-			asset = LoadText(path, type) ?? LoadPrefab(path, type);
+			asset = LoadText(path, type) ?? LoadScriptableObject(path, type) ?? LoadPrefab(path, type);
 			if (asset == null && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Component).IsAssignableFrom(type))
 			{
 				asset = (Object)Activator.CreateInstance(type, true);
 			}
-			if (asset != null) asset.name = Path.GetFileName(path);
+			if (asset != null && !(asset is GameObject)) asset.name = Path.GetFileName(path);
 			loaded[key] = asset;
 			return asset;
 		}
@@ -56,21 +61,50 @@ namespace UnityEngine
 
 		static Object LoadText(string path, Type type)
 		{
-			if (!type.IsAssignableFrom(typeof(TextAsset)) || !Directory.Exists(folder)) return null;
-			var dir = Path.Combine(folder, Path.GetDirectoryName(path) ?? "");
-			if (!Directory.Exists(dir)) return null;
-			var file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
+			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
+			var file = FindFile(path);
 			return file == null ? null : new TextAsset(File.ReadAllBytes(file));
+		}
+
+		static string FindFile(string path)
+		{
+			var dir = Path.Combine(folder, Path.GetDirectoryName(path) ?? "");
+			return Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+		}
+
+		/// <summary>ScriptableObject のアセットは同じ名前の JSON ファイル (シリアライズされたフィールドの値)</summary>
+		static Object LoadScriptableObject(string path, Type type)
+		{
+			if (!typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+			var file = FindFile(path);
+			if (file == null) return null;
+			var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+			JsonConvert.PopulateObject(File.ReadAllText(file), asset);
+			return asset;
+		}
+
+		/// <summary>プレハブのコンポーネントに入っている値 (クラス名 → フィールド名 → 値)</summary>
+		static JObject PrefabValues()
+		{
+			if (prefabValues == null)
+			{
+				var file = FindFile(PREFAB_VALUES);
+				prefabValues = file == null ? new JObject() : JObject.Parse(File.ReadAllText(file));
+			}
+			return prefabValues;
 		}
 
 		static Object LoadPrefab(string path, Type type)
 		{
 			if (!type.IsAssignableFrom(typeof(GameObject))) return null;
 			var name = Path.GetFileName(path);
-			var prefab = new GameObject(name, true) { isPlaceholder = true };
 			var className = name.StartsWith(RESOURCE_ID_PREFIX, StringComparison.OrdinalIgnoreCase) ? name.Substring(RESOURCE_ID_PREFIX.Length) : name;
 			Type componentType;
-			if (ComponentTypes().TryGetValue(className.ToLowerInvariant(), out componentType)) prefab.AddComponent(componentType);
+			if (!ComponentTypes().TryGetValue(className.ToLowerInvariant(), out componentType)) return new GameObject(name, true) { isPlaceholder = true };
+			var prefab = new GameObject(componentType.Name, true) { isPlaceholder = true };
+			var component = prefab.AddComponent(componentType);
+			var values = PrefabValues()[componentType.Name] as JObject;
+			if (values != null) JsonConvert.PopulateObject(values.ToString(), component, new JsonSerializerSettings { ContractResolver = new FieldResolver() });
 			return prefab;
 		}
 
@@ -141,6 +175,18 @@ namespace UnityEngine
 			if (type == typeof(GameObject)) return child;
 			if (type == typeof(Transform)) return child.transform;
 			return child.AddComponent(type);
+		}
+	}
+
+	/// <summary>JSON の値をシリアライズされるフィールドに入れる</summary>
+	sealed class FieldResolver : DefaultContractResolver
+	{
+		protected override List<MemberInfo> GetSerializableMembers(Type objectType) { return Serialization.Fields(objectType).Cast<MemberInfo>().ToList(); }
+		protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+		{
+			var property = base.CreateProperty(member, memberSerialization);
+			property.Writable = true;
+			return property;
 		}
 	}
 

@@ -1,0 +1,92 @@
+// The start: builds the boot scene's root objects (the managers of src/), points the settings at the game
+// server stand-in (hosted here unless --server URL names one), opens the first screen and runs frames in
+// real time, 30 a second, until Application.Quit or `quit`.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Server;
+using UnityEngine;
+using WeldaNex;
+
+public static class Player
+{
+	public const float FRAME_TIME = 1f / 30f;
+
+	public static int Main(string[] args)
+	{
+		string serverUrl = Option(args, "--server");
+		GameServer server = null;
+		if (serverUrl == null)
+		{
+			server = new GameServer(8790, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
+			server.Start();
+			serverUrl = server.Url;
+		}
+		Start(serverUrl, Option(args, "--screen") ?? "RES_ID_UIScreenBoot");
+		PlayerConsole.Listen(System.Console.In);
+		var clock = Stopwatch.StartNew();
+		while (!Engine.quitRequested)
+		{
+			var frameStart = clock.Elapsed.TotalSeconds;
+			Engine.Frame();
+			var rest = FRAME_TIME - (clock.Elapsed.TotalSeconds - frameStart);
+			if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
+		}
+		server?.Dispose();
+		return 0;
+	}
+
+	static string Option(string[] args, string name)
+	{
+		int i = Array.IndexOf(args, name);
+		return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+	}
+
+	/// <summary>設定をサーバに向け、シーンを登録して、最初の画面を開く</summary>
+	public static void Start(string serverUrl, string firstScreen)
+	{
+		var settings = SAGameSettings.Instance;
+		settings.apiBaseURL[settings.environment] = serverUrl;
+		settings.dbURL[settings.environment] = serverUrl + "db";
+		settings.resourceURL[settings.environment] = serverUrl + "resource";
+		Engine.scenes["systemError"] = () => new GameObject("UIScreenSystemError").AddComponent<UIScreenSystemError>();
+		PlayerConsole.frontPage = FrontPage;
+		PlayerConsole.describeScreen = DescribeScreen;
+		BuildBootScene();
+		SAUISystemManager.setScreenChange(firstScreen);
+	}
+
+	/// <summary>起動シーンのルートオブジェクト: マネージャたちと UI のカメラ</summary>
+	static void BuildBootScene()
+	{
+		var managers = new GameObject("Managers");
+		UnityEngine.Object.DontDestroyOnLoad(managers);
+		managers.AddComponent<SAResourceManager>();
+		managers.AddComponent<SAAudioManager>();
+		managers.AddComponent<SAWWWManager>();
+		managers.AddComponent<SACommonAPIManager>();
+		managers.AddComponent<DRWwwManager>();
+		managers.AddComponent<ChatManager>();
+		managers.AddComponent<AppManager>();
+		var uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UICamera>();
+		uiRoot.AddComponent<SAUISystemManager>();
+	}
+
+	static GameObject FrontPage()
+	{
+		var screen = SAUISystemManager.Instance == null ? null : SAUISystemManager.Instance.CurrentScreen;
+		if (screen == null) return UnityEngine.Object.FindObjectOfType<UIScreenSystemError>()?.gameObject;
+		var page = screen.OwnerScreenManager.FrontPage;
+		return page != null ? page.gameObject : screen.gameObject;
+	}
+
+	static string DescribeScreen()
+	{
+		var screen = SAUISystemManager.Instance == null ? null : SAUISystemManager.Instance.CurrentScreen;
+		if (screen == null) return "screen: (none)";
+		return "screen: " + screen.name + "\npages: " + string.Join(" > ", screen.OwnerScreenManager.Pages.Select(p => p.name).ToArray());
+	}
+}

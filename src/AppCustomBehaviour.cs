@@ -1,0 +1,8 @@
+using WeldaNex;
+
+/// <summary>
+/// アプリのオブジェクトの基底
+/// </summary>
+public class AppCustomBehaviour : SACustomBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// カウンタ (DRWwwBase が持つだけで、数える処理はまだ呼ばれていない)
+/// </summary>
+public class SAUtil_Counter
+{
+}

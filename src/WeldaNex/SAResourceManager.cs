@@ -1,0 +1,93 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+namespace WeldaNex
+{
+	/// <summary>
+	/// リソースIDからアセットを取り出す
+	/// </summary>
+	public class SAResourceManager : SAManagerBase<SAResourceManager>
+	{
+		public delegate void getObjectCallback(string resID, object result);
+
+		/// <summary>
+		/// リソースIDのアセットを取り出してコールバックに渡す
+		/// </summary>
+		public static void GetObject(string resID, Type type, getObjectCallback callback)
+		{
+			UnityEngine.Object result = Resources.Load(makeLoadInfo(resID)._resourceName, type);
+			if (result == null)
+			{
+				WeldaNexDebug.LogError("resource not found : " + resID);
+			}
+			if (callback != null)
+			{
+				callback(resID, result);
+			}
+		}
+
+		/// <summary>
+		/// リソースIDのロード情報 (リソースIDテーブルのバンドル名)
+		/// </summary>
+		public static SAResourceBundleLoadInfo makeLoadInfo(string resID)
+		{
+			SAParsedInfo_ResourceID info = SADataManager.IsInit ? SADataParser_ResourceID.Instance.ParseByKey(resID) : null;
+			return new SAResourceBundleLoadInfo(resID, info == null ? string.Empty : info._bundleName);
+		}
+
+		public static bool HasResourceID(string resID)
+		{
+			return SADataParser_ResourceID.Instance.ParseByKey(resID) != null;
+		}
+
+		public static void SetSprite(string resID, getObjectCallback callback, UISprite sprite, bool updateDimension = true)
+		{
+			GetObject(resID, typeof(UIAtlas), (id, result) => {
+				if (sprite != null)
+				{
+					sprite.atlas = result as UIAtlas;
+					sprite.spriteName = id;
+					if (updateDimension)
+					{
+						sprite.MakePixelPerfect();
+					}
+				}
+				if (callback != null)
+				{
+					callback(id, result);
+				}
+			});
+		}
+
+		public static void SetTexture(string resID, Type type, getObjectCallback callback, UITexture texture)
+		{
+			GetObject(resID, type, (id, result) => {
+				if (texture != null)
+				{
+					texture.mainTexture = result as Texture;
+				}
+				if (callback != null)
+				{
+					callback(id, result);
+				}
+			});
+		}
+
+		/// <summary>
+		/// マニフェストを読み直す
+		/// </summary>
+		public static void UpdateManifestHashName()
+		{
+			SAResourceBundleLoadInfo.ManifestName = "manifest_" + PlayerPrefs.GetString(DataBaseVersionUpdater.MANIFEST_VERSION_KEY) + ".txt";
+		}
+
+		/// <summary>
+		/// バンドルをダウンロードしてキャッシュする
+		/// </summary>
+		public IEnumerator DownloadBundleFiles(string bundleName)
+		{
+			yield return StartCoroutine(SAResourceBundleLoadInfo.Download(bundleName));
+		}
+	}
+}

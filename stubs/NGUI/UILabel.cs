@@ -1,0 +1,37 @@
+// Stands in for NGUI's UILabel: the text, its colours and its overflow. Nothing is drawn; with
+// Overflow.ResizeHeight the height follows the text (lines of fontSize, a full-width character as wide as
+// fontSize, a half-width one half as wide).
+using UnityEngine;
+
+public class UILabel : UIWidget
+{
+	public enum Overflow { ShrinkContent, ClampContent, ResizeHeight }
+
+	[SerializeField] string mText = "";
+	[SerializeField] Color mEffectColor = Color.black;
+	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
+	[SerializeField] int mFontSize = 20;
+
+	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
+	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; } }
+
+	public override int height
+	{
+		get { return mOverflow == Overflow.ResizeHeight ? TextHeight() : base.height; }
+		set { base.height = value; }
+	}
+
+	/// <summary>幅 width に折り返した時のテキストの高さ</summary>
+	int TextHeight()
+	{
+		int lines = 0;
+		foreach (var line in mText.Split('\n'))
+		{
+			float w = 0f;
+			foreach (var c in line) w += c < 0x100 || (c >= 0xff61 && c <= 0xff9f) ? mFontSize * 0.5f : mFontSize;
+			lines += Mathf.Max(1, Mathf.CeilToInt(w / Mathf.Max(1, width)));
+		}
+		return lines * mFontSize;
+	}
+}
