@@ -21,6 +21,7 @@ public static class Player
 		if (serverUrl == null)
 		{
 			server = new GameServer(8790, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
+			server.Log = line => UnityEngine.Debug.Log("server: " + line);
 			server.Start();
 			serverUrl = server.Url;
 		}
@@ -34,6 +35,7 @@ public static class Player
 			var rest = FRAME_TIME - (clock.Elapsed.TotalSeconds - frameStart);
 			if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
 		}
+		PlayerPrefs.Save();
 		server?.Dispose();
 		return 0;
 	}

@@ -16,7 +16,7 @@ public class API_maingame_getInviteUserList : ApiParserBase
         //ユーザーID
         public int USER_ID;
 		//ユーザー名
-		public int USER_NAME;
+		public string USER_NAME;
 		public string ICON_FILE_PATH;
 		public string LOGIN_DATE;
 	}

@@ -60,6 +60,12 @@ public class DRWwwManager : DRWwwBase
 		GUILD_CHANGE_MASTER,
 		GUILD_QUIT,
 		GUILD_FORCEQUIT,
+		GUILD_REQUESTLIST,
+		GUILD_PERMIT,
+		BBS_GET_MESSAGE,
+		BBS_GET_GUILD_MESSAGE,
+		BBS_POST_MESSAGE,
+		BBS_POST_GUILD_MESSAGE,
 		MAINGAME_GET_MAPINFO,
 		MAINGAME_GET_AREAINFO,
 		MAINGAME_GET_EVENTMAPINFO,
@@ -69,6 +75,13 @@ public class DRWwwManager : DRWwwBase
 		MAINGAME_GET_REQUEST,
 		MAINGAME_SEND_REQUEST,
 		MAINGAME_SEND_YELL,
+		MAINGAME_GET_REWARD,
+		MAINGAME_GET_QUESTDETAIL,
+		MAINGAME_RESIGN_QUEST,
+		MAINGAME_GET_REQUESTFORINVITELIST,
+		MAINGAME_GET_INVITEUSERLIST,
+		MAINGAME_GET_YELL,
+		INVITE_SEND,
 		MVP_GETMYLIST,
 		MVP_SELECT,
 		MVP_RECEIVEPRESENT,
@@ -140,6 +153,12 @@ public class DRWwwManager : DRWwwBase
 		{API.GUILD_CHANGE_MASTER,		"appli/guild/ChangeGuildMaster.json"},
 		{API.GUILD_QUIT,				"appli/guild/quit.json"},
 		{API.GUILD_FORCEQUIT,			"appli/guild/forceQuit.json"},
+		{API.GUILD_REQUESTLIST,		"appli/guild/RequestList.json"},
+		{API.GUILD_PERMIT,			"appli/guild/permit.json"},
+		{API.BBS_GET_MESSAGE,			"appli/bbs/getMessage.json"},
+		{API.BBS_GET_GUILD_MESSAGE,	"appli/bbs/getGuildMessage.json"},
+		{API.BBS_POST_MESSAGE,			"appli/bbs/postMessage.json"},
+		{API.BBS_POST_GUILD_MESSAGE,	"appli/bbs/postGuildMessage.json"},
 		{API.MAINGAME_GET_MAPINFO,		"appli/maingame/getMapInfo.json"},
 		{API.MAINGAME_GET_AREAINFO,		"appli/maingame/getAreaInfo.json"},
 		{API.MAINGAME_GET_EVENTMAPINFO,	"appli/maingame/getEventAreaInfo.json"},
@@ -149,6 +168,13 @@ public class DRWwwManager : DRWwwBase
 		{API.MAINGAME_GET_REQUEST,		"appli/maingame/getRequest.json"},
 		{API.MAINGAME_SEND_REQUEST,		"appli/maingame/inviteUserToQuest.json"},
 		{API.MAINGAME_SEND_YELL,		"appli/maingame/sendYell.json"},
+		{API.MAINGAME_GET_REWARD,		"appli/maingame/getReward.json"},
+		{API.MAINGAME_GET_QUESTDETAIL,	"appli/maingame/getQuestDetail.json"},
+		{API.MAINGAME_RESIGN_QUEST,		"appli/maingame/resignQuest.json"},
+		{API.MAINGAME_GET_REQUESTFORINVITELIST,	"appli/maingame/getRequestForInviteList.json"},
+		{API.MAINGAME_GET_INVITEUSERLIST,	"appli/maingame/getInviteUserList.json"},
+		{API.MAINGAME_GET_YELL,			"appli/maingame/getYell.json"},
+		{API.INVITE_SEND,					"appli/invite/send.json"},
 		{API.MVP_GETMYLIST,				"appli/mvp/getMyList.json"},
 		{API.MVP_SELECT,				"appli/mvp/select.json"},
 		{API.MVP_RECEIVEPRESENT,		"appli/mvp/receivePresent.json"},
@@ -166,6 +192,11 @@ public class DRWwwManager : DRWwwBase
 		_instance = this;
 		_baseURL = WeldaNex.SACommonAPIManager.APIBaseURL;
 		_baseURL_LP = _baseURL;
+	}
+
+	public void callWebAPI2(API api, WWWCallback callback)
+	{
+		callWebAPI2(api, callback, null);
 	}
 
 	public static string GetAPIPath(API api)

@@ -71,7 +71,7 @@ public class MGChrSkill
     /** 
      * スキル発動
      */
-	public void AddSkillEffect(int ownerUniqID, API_maingame_startQuest.skillEffectInfo skEffInfo)
+	public bool AddSkillEffect(int ownerUniqID, API_maingame_startQuest.skillEffectInfo skEffInfo)
 	{
 		switch (skEffInfo.SKILL_EFFECT_DIV) {
 			// バフ（毎回保存なので上書きされない）
@@ -123,6 +123,7 @@ public class MGChrSkill
 				updateAffectedParam();
 				break;
 		}
+		return true;
 	}
 
 	/**

@@ -23,7 +23,7 @@ public abstract class MGSkill
     /**
      * スキル発動効果に弱点タイプを乗算した効果Param取得
      */
-	public static SkillAffectedParam getSkillAffectedParam(MGChrParam owner, MGChrParam enPrm)
+	public static SkillAffectedParam getSkillAffectedParam(MGChrParam owner, MGChrParam enPrm = null)
 	{
 		MGDef.WEAK_TYPE wk = MGDef.WEAK_TYPE.NORMAL;
 		if (enPrm != null) {

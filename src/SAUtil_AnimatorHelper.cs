@@ -25,6 +25,11 @@ public class SAUtil_AnimatorHelper : MonoBehaviour
 		GetComponent<Animator>().SetBool(name, value);
 	}
 
+	public void setTrigger(string name)
+	{
+		GetComponent<Animator>().SetTrigger(name);
+	}
+
 	/// <summary>アニメーションイベント: モーションの区切り</summary>
 	public void TriggerNone()
 	{

@@ -536,7 +536,7 @@ public abstract class MGSkillInfo_SK002X_Base : MGSkillInfoBase
 		foreach( MGChrParam charaInfo in TargetList )
 		{
 			float skillRate = SKEffInfo.OPT_1;
-			MGSkill.AffectedParam affRate = MGSkill.getSkillAffectedParam( charaInfo, Owner );
+			SkillAffectedParam affRate = MGSkill.getSkillAffectedParam( charaInfo, Owner );
 			skillRate -= affRate.REGIST_PCT;
 			
 			//成功率を計算

@@ -32,6 +32,6 @@ public class UIObjCharaFormation_PhantomMotion : MonoBehaviour
 		this.childList[ motionId ].transform.localScale = this.UNIT_BASE_SCALE;
 
 		MGUnitMotionSS5 ss5Motion = this.childList[ motionId ].AddComponent<MGUnitMotionSS5>();
-		ss5Motion.SetData( filepath, weapon, gender );
+		ss5Motion.SetData( filepath, weapon, gender, 0 );
 	}
 }

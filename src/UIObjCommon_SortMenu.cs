@@ -139,7 +139,7 @@ public class UIObjCommon_SortMenu : SACustomBehaviour
         ListSort(key);
     }
 
-    public List<UIObj_CharacterThumbnail> ListSort(UIPageCommon_SortMenuDialog.SORT_DIV_LIST key)
+    public List<UIObj_CharacterThumbnail> ListSort(UIPageCommon_SortMenuDialog.SORT_DIV_LIST key = UIPageCommon_SortMenuDialog.SORT_DIV_LIST.RARE_DESC)
     {
         _nowSortDiv = key;
         switch (key)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WeldaNex;
 
 
 public class UIObjRanking_LeaderBoard : AppCustomBehaviour

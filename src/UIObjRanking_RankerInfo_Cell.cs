@@ -1,4 +1,5 @@
 using UnityEngine;
+using WeldaNex;
 using DeviceKit.MiniJSONLib;
 using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using WeldaNex;
 
 
 public class UIObjResult_CharaSummaryCell_Icons : AppCustomBehaviour

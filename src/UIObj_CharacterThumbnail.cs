@@ -551,7 +551,7 @@ public class UIObj_CharacterThumbnail : UIObjCommon_SetStatus {
 				AppDebug.Log( "長押し : キャラ詳細表示" ) ;
 				_lastPressTime = 0;
 				SAStackManager.set( "STACK_CURRENT_PHANTOM_INFO", _charaInfo ) ;
-				_manager.PageOpenOverFrame( "RES_ID_UIPAGECHARAFORMATION_DETAIL" ) ;
+				((SAUIOverFrameManager)_manager).PageOpenOverFrame( "RES_ID_UIPAGECHARAFORMATION_DETAIL" ) ;
 			}
 		}
 

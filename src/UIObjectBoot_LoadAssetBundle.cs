@@ -72,7 +72,7 @@ public class UIObjectBoot_LoadAssetBundle : SACustomBehaviour
 	
 	private IEnumerator bundleLoad()
     {
-        while (!SASystemManager.IsInit)
+        while (!SADataManager.IsInit)
         {
             yield return 0;
         }

@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class UIPageGuild_DetailDialog : UIPageGuildBase
 {
+	public const string RES_ID = "RES_ID_UIPageGuild_DetailDialog";
+
 	#region SerializeField
 
 	/// <summary> ギルド名 </summary>

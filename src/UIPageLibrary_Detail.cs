@@ -66,7 +66,7 @@ public class UIPageLibrary_Detail : UIPageAppBase
 		//ユニット文章
 		_labelUnitDetail.text = libraryInfo.ITEM_DETAIL;
 		////ファントム情報の表示
-		bool isAwake = (itemCharaInfo != null) && (itemCharaInfo.IS_AROUSAL != (int)API.AwakeState.不可);
+		bool isAwake = (itemCharaInfo != null) && (itemCharaInfo.IS_AROUSAL != 0);
 		int rank = itemCharaInfo != null ? itemCharaInfo.RANK : -1;
 		_phantomInfoFrame.setData(rank, libraryInfo.RARE_RANK/10, isAwake, libraryInfo.ATTRIBUTE_CODE, libraryInfo.ITEM_NAME, false);
 		if(_charaIcon != null)

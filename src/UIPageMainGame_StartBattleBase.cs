@@ -31,7 +31,7 @@ public abstract class UIPageMainGame_StartBattleBase : UIPageAppBase
 	//=========================
 	// リクエスト表示
 	//=========================
-	public override void ShowUIRequest(){
+	protected override void UIShowContentTriggerd(){
 		if (MGManager.Battle.IsRaidBattle) {
 			//レイド
             SAAudioManager.Play("RES_ID_BGM_0009", false, 0f);
@@ -42,6 +42,6 @@ public abstract class UIPageMainGame_StartBattleBase : UIPageAppBase
 			//通常ウェーブ
             SAAudioManager.Play("RES_ID_BGM_0006", false, 0f);
 		}
-		base.ShowUIRequest();
+		base.UIShowContentTriggerd();
 	}
 }

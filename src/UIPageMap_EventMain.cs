@@ -7,6 +7,7 @@ using UnityEngine;
 
 public class UIPageMap_EventMain : UIPageMap_Base
 {
+  public const string RES_ID = "RES_ID_UIPageMap_EventMain";
 
   private API_maingame_getEventAreaInfo.result _eventAreaInfoResult = new API_maingame_getEventAreaInfo.result();
   private API_user_useGem.result _apResult = new API_user_useGem.result();

@@ -6,6 +6,7 @@ using WeldaNex;
 
 public class UIPageMap_Main : UIPageMap_Base
 {
+	public const string RES_ID = "RES_ID_UIPageMap_Main";
 	public const float MAP_SPLIT_W = 1768F;
 	public const float MAP_SPLIT_H = 2048F;
 	public const float MAP_SPLIT_SCALE_X = 110F;
@@ -113,7 +114,7 @@ public class UIPageMap_Main : UIPageMap_Base
 	IEnumerator setup()
 	{
 		SACB_GetObjectRequest("RES_ID_UIOBJ_MAPPOINT", typeof(GameObject));
-		SACB_GetObjectRequest("RES_ID_UIMAP_CLOUDOBJECT", typeof(GameObject));
+		SACB_GetObjectRequest("RES_ID_UIMAPCLOUDOBJECT", typeof(GameObject));
 		
 		UIPageOther_Manual.Status.GetLoadRequest("10013");
 		
@@ -143,7 +144,7 @@ public class UIPageMap_Main : UIPageMap_Base
     {
         yield return new WaitForSeconds(time);
 
-        var pref = SACB_GetLoadedPrefab<GameObject>("RES_ID_UIMAP_CLOUDOBJECT");
+        var pref = SACB_GetLoadedPrefab<GameObject>("RES_ID_UIMAPCLOUDOBJECT");
         SACustomBehaviour.CreateWork(pref, _pointRoot);
 
         float next = Random.Range(5f, 10f);

@@ -20,6 +20,15 @@ public class UIScreenResult : SAUIScreenBase
 	
 	#endregion member 変数
 
+	/// <summary>
+	/// 結果画面を開いた画面 (Sender の state: その画面から来た時のクエストの状態)
+	/// </summary>
+	public static class eFromScreen
+	{
+		/// <summary>メインゲーム (バトルに勝利)</summary>
+		public const int MAINGAME = DRWwwManager.QuestState.QS_CLEAR_BATTLE;
+	}
+
 
 	public class Sender : SAUIContentBase.SenderBase
     {

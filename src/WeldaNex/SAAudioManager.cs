@@ -40,7 +40,7 @@ namespace WeldaNex
 			}
 		}
 
-		public static void StopAllAtType(AUDIO_TYPE type)
+		public static void StopAllAtType(AUDIO_TYPE type, bool isWait = false, float fadeTime = 0f)
 		{
 			foreach (string resID in _playing.ToArray())
 			{

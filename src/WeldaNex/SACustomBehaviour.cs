@@ -44,6 +44,16 @@ namespace WeldaNex
 			_loadingCount--;
 		}
 
+		/// <summary>破棄時に呼ばれる (派生で上書きする)</summary>
+		protected virtual void OnDestroySafety()
+		{
+		}
+
+		private void OnDestroy()
+		{
+			OnDestroySafety();
+		}
+
 		public bool SACB_IsPrefabLoadEnd()
 		{
 			return _loadingCount <= 0;
@@ -63,6 +73,11 @@ namespace WeldaNex
 				return null;
 			}
 			return result as T;
+		}
+
+		public object SACB_GetLoadedPrefab(string resID)
+		{
+			return SACB_GetLoadedPrefab<object>(resID);
 		}
 
 		public GameObject SACB_CreateWork(GameObject prefab, Transform parent, Vector3 localPosition)

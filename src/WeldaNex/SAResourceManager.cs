@@ -28,6 +28,14 @@ namespace WeldaNex
 		}
 
 		/// <summary>
+		/// リソースIDのアセット (プレハブ) を取り出してコールバックに渡す
+		/// </summary>
+		public static void GetObject(string resID, getObjectCallback callback)
+		{
+			GetObject(resID, typeof(GameObject), callback);
+		}
+
+		/// <summary>
 		/// リソースIDのロード情報 (リソースIDテーブルのバンドル名)
 		/// </summary>
 		public static SAResourceBundleLoadInfo makeLoadInfo(string resID)
@@ -72,6 +80,23 @@ namespace WeldaNex
 					callback(id, result);
 				}
 			});
+		}
+
+		/// <summary>
+		/// テクスチャを設定する (updateDimension なら大きさをテクスチャに合わせる)
+		/// </summary>
+		public static void SetTexture(string resID, Type type, getObjectCallback callback, UITexture texture, bool updateDimension)
+		{
+			SetTexture(resID, type, (id, result) => {
+				if (texture != null && updateDimension)
+				{
+					texture.MakePixelPerfect();
+				}
+				if (callback != null)
+				{
+					callback(id, result);
+				}
+			}, texture);
 		}
 
 		/// <summary>

@@ -167,6 +167,28 @@ namespace WeldaNex
 			}
 		}
 
+		/// <summary>
+		/// 後から作ったボタン (リストのセルなど) にもボタン押下ハンドラを登録します
+		/// </summary>
+		protected void updateButtonDelegate()
+		{
+			_setUIButtonClickHandler();
+		}
+
+		/// <summary>
+		/// 子供のボタン name の表示を切り替えます
+		/// </summary>
+		protected void setButtonActive(string name, bool isActive)
+		{
+			foreach (UIButton uibtn in GetComponentsInChildren<UIButton>(true))
+			{
+				if (uibtn.name == name)
+				{
+					uibtn.gameObject.SetActive(isActive);
+				}
+			}
+		}
+
 		protected void ButtonClickedBase()
 		{
 			if (_isTouchEnable)
@@ -211,6 +233,11 @@ namespace WeldaNex
 		}
 
 		protected virtual void UITouchDisableTriggerd()
+		{
+		}
+
+		/// <summary>アニメーションイベント: 表示のアニメーションが終わった</summary>
+		public virtual void ShowAnimationEnd()
 		{
 		}
 

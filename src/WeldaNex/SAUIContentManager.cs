@@ -5,7 +5,8 @@ using System.Collections.Generic;
 namespace WeldaNex
 {
 	/// <summary>
-	/// 画面のページスタック。開く・戻るの依頼は順に処理し、開いたページの初期化完了を待って積む
+	/// 画面のページスタック。開く・戻るの依頼は順に処理し、開いたページの初期化完了を待って積む。
+	/// 重ねて開いた (isStack) ページの下のページは表示されたまま、そうでなければ隠れる
 	/// </summary>
 	public class SAUIContentManager : SACustomBehaviour
 	{
@@ -15,11 +16,12 @@ namespace WeldaNex
 			public string ResID;
 			public SAUIContentBase.SenderBase Sender;
 			public bool IsStack;
-			public Transform Parent;
+			public bool IsSwap;
 			public SAUIPageBase Page;
 		}
 
 		private List<SAUIPageBase> _pageStack = new List<SAUIPageBase>();
+		private HashSet<SAUIPageBase> _stackedPages = new HashSet<SAUIPageBase>();
 		private Queue<Request> _requests = new Queue<Request>();
 		private Request _current;
 
@@ -34,6 +36,24 @@ namespace WeldaNex
 			return _pageStack.Count > 0 && _pageStack[_pageStack.Count - 1] == page;
 		}
 
+		/// <summary>上にあるページがすべて重ねて開いたものなら表示する</summary>
+		public bool IsShowPage(SAUIPageBase page)
+		{
+			int index = _pageStack.IndexOf(page);
+			if (index < 0)
+			{
+				return false;
+			}
+			for (int i = index + 1; i < _pageStack.Count; i++)
+			{
+				if (!_stackedPages.Contains(_pageStack[i]))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		public SAUIPageBase FrontPage
 		{
 			get { return _pageStack.Count > 0 ? _pageStack[_pageStack.Count - 1] : null; }
@@ -45,11 +65,11 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// ページを開く (isStack なら今のページの上に積む、でなければ今のページと入れ替える)
+		/// ページを開いて積む (isStack なら今のページの上に重ねる: 今のページは表示されたまま)
 		/// </summary>
 		public bool PageOpen(string resID, SAUIContentBase.SenderBase sender = null, bool isStack = false)
 		{
-			return OpenRequest(resID, sender, isStack, CacheTransform);
+			return OpenRequest(resID, sender, isStack, false);
 		}
 
 		public bool PageOpen(string resID, bool isStack)
@@ -58,20 +78,49 @@ namespace WeldaNex
 		}
 
 		/// <summary>
+		/// 枠の上にページを開く (今のページの上に積む)
+		/// </summary>
+		public bool PageOpenOverFrame(string resID)
+		{
+			return PageOpen(resID, true);
+		}
+
+		public bool PageOpenOverFrame(string resID, SAUIContentBase.SenderBase sender)
+		{
+			return PageOpen(resID, sender, true);
+		}
+
+		/// <summary>
+		/// 今のページを入れ替える (faderID: 切り替えのフェーダー。スタンドインはフェードしない)
+		/// </summary>
+		public bool PageOpen(string resID, int faderID)
+		{
+			return PageOpen(resID, null, false);
+		}
+
+		/// <summary>
+		/// ページを置く親
+		/// </summary>
+		public Transform TransParent
+		{
+			get { return CacheTransform; }
+		}
+
+		/// <summary>
 		/// 今のページを入れ替える
 		/// </summary>
 		public bool SwapPage(string resID, string faderResID, SAUIContentBase.SenderBase sender = null, int faderID = 0)
 		{
-			return PageOpen(resID, sender, false);
+			return OpenRequest(resID, sender, false, true);
 		}
 
-		protected bool OpenRequest(string resID, SAUIContentBase.SenderBase sender, bool isStack, Transform parent)
+		private bool OpenRequest(string resID, SAUIContentBase.SenderBase sender, bool isStack, bool isSwap)
 		{
 			if (string.IsNullOrEmpty(resID))
 			{
 				return false;
 			}
-			_requests.Enqueue(new Request { Execute = executeOpen, ResID = resID, Sender = sender, IsStack = isStack, Parent = parent });
+			_requests.Enqueue(new Request { Execute = executeOpen, ResID = resID, Sender = sender, IsStack = isStack, IsSwap = isSwap });
 			return true;
 		}
 
@@ -133,7 +182,7 @@ namespace WeldaNex
 			Debug.Log("PageOpen: " + request.ResID);
 			SAResourceManager.GetObject(request.ResID, typeof(GameObject), (resID, result) => {
 				GameObject prefab = result as GameObject;
-				SAUIPageBase page = prefab == null ? null : CreateWork(prefab, request.Parent).GetComponent<SAUIPageBase>();
+				SAUIPageBase page = prefab == null ? null : CreateWork(prefab, CacheTransform).GetComponent<SAUIPageBase>();
 				if (page == null)
 				{
 					WeldaNexDebug.LogError("page not found : " + resID);
@@ -147,9 +196,13 @@ namespace WeldaNex
 
 		private void pushPage(Request request)
 		{
-			if (!request.IsStack && _pageStack.Count > 0)
+			if (request.IsSwap)
 			{
 				deletePage(_pageStack.Count - 1);
+			}
+			if (request.IsStack)
+			{
+				_stackedPages.Add(request.Page);
 			}
 			_pageStack.Add(request.Page);
 			finish();
@@ -163,6 +216,7 @@ namespace WeldaNex
 			}
 			SAUIPageBase page = _pageStack[index];
 			_pageStack.RemoveAt(index);
+			_stackedPages.Remove(page);
 			if (page != null)
 			{
 				page.DeleteContent();

@@ -3,12 +3,10 @@ using UnityEngine;
 namespace WeldaNex
 {
 	/// <summary>
-	/// ページの枠の上に出すもの (SAUIOverFrameBase) と、その上に開くページを持つページ管理
+	/// ページの枠の上に出すもの (SAUIOverFrameBase) を持つページ管理
 	/// </summary>
 	public class SAUIOverFrameManager : SAUIContentManager
 	{
-		private Transform _overFrameRoot;
-
 		private void Start()
 		{
 			SAUIScreenBase screen = GetComponent<SAUIScreenBase>();
@@ -27,19 +25,6 @@ namespace WeldaNex
 					}
 				});
 			}
-		}
-
-		/// <summary>
-		/// 枠の上にページを開く (今のページの上に積む)
-		/// </summary>
-		public bool PageOpenOverFrame(string resID)
-		{
-			if (_overFrameRoot == null)
-			{
-				_overFrameRoot = new GameObject("OverFrame").transform;
-				_overFrameRoot.SetParent(CacheTransform, false);
-			}
-			return OpenRequest(resID, null, true, _overFrameRoot);
 		}
 	}
 }

@@ -5,6 +5,11 @@ namespace WeldaNex
 	/// </summary>
 	public abstract class SAUIPageBase : SAUIContentBase
 	{
+		protected override bool IsShowRequested()
+		{
+			return OwnerScreenManager != null && OwnerScreenManager.IsShowPage(this);
+		}
+
 		protected override bool IsTouchRequested()
 		{
 			return OwnerScreenManager != null && OwnerScreenManager.IsFrontPage(this) && OwnerScreenManager.IsStateIdle && !SAUISystemManager.IsExecOpenReqest;

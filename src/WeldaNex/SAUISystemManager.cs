@@ -39,6 +39,14 @@ namespace WeldaNex
 			_requestPageResID = pageResID;
 		}
 
+		/// <summary>
+		/// 画面を切り替える (isForce: 先の依頼があっても上書きする。依頼は常に最後のものが通る)
+		/// </summary>
+		public static void setScreenChange(string resID, bool isForce)
+		{
+			setScreenChange(resID);
+		}
+
 		private void Update()
 		{
 			if (_requestResID == null)

@@ -15,6 +15,7 @@ public class UILabel : UIWidget
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
 	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; } }
+	public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
 
 	public override int height
 	{

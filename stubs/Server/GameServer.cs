@@ -3,7 +3,8 @@
 //   /db/<dbVersion>              a SQLite file built from data/db/<dbVersion>.sql at Start (into the
 //                                temp folder server-stand-in-<port>, emptied at each Start)
 //   /resource/<path>             the file data/resource/<path>
-//   /appli/<group>/<name>.json   the file data/appli/<group>/<name>.json, each {{field}} in it replaced
+//   /appli/<group>/<name>.json   the file data/appli/<group>/<name>.json (or <name>@<field>=<value>.json
+//                                when the request's field has that value), each {{field}} in it replaced
 //                                by the request's form field of that name
 using System;
 using System.Collections.Generic;
@@ -219,12 +220,28 @@ namespace Server
 					return false;
 				}
 				Dictionary<string, string> form = ReadForm(request);
+				file = AnswerFor(file, form);
 				string text = Placeholder.Replace(File.ReadAllText(file), m => JsonEscape(form.TryGetValue(m.Groups[1].Value, out string value) ? value : ""));
 				type = "application/json; charset=utf-8";
 				body = Encoding.UTF8.GetBytes(text);
 				return true;
 			}
 			return false;
+		}
+
+		// <name>@<field>=<value>.json beside <name>.json answers when the request's field has that value.
+		static string AnswerFor(string file, Dictionary<string, string> form)
+		{
+			string name = Path.GetFileNameWithoutExtension(file);
+			foreach (string variant in Directory.GetFiles(Path.GetDirectoryName(file), name + "@*=*.json"))
+			{
+				string[] condition = Path.GetFileNameWithoutExtension(variant).Substring(name.Length + 1).Split(new[] { '=' }, 2);
+				if (form.TryGetValue(condition[0], out string value) && value == condition[1])
+				{
+					return variant;
+				}
+			}
+			return file;
 		}
 
 		static bool ReadFile(string file, out byte[] body)

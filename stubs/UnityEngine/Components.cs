@@ -28,6 +28,7 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color color { get; set; } = Color.white;
+		public int renderQueue { get; set; } = -1;
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 	}

@@ -20,7 +20,8 @@ namespace UnityEngine
 		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		/// <summary>Unity の null: 破棄されたもの、GameObject に付いていない (new で作った) コンポーネント</summary>
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed || (o is Component c && c.gameObjectValue == null); }
 		public static bool operator ==(Object a, Object b)
 		{
 			if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b);
@@ -28,7 +29,7 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
-		public override bool Equals(object other) { return (other == null && destroyed) || ReferenceEquals(this, other); }
+		public override bool Equals(object other) { return (other == null && IsNull(this)) || ReferenceEquals(this, other); }
 		public override int GetHashCode() { return instanceID; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -304,6 +305,9 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+		/// <summary>time 秒後に methodName を呼ぶ</summary>
+		public void Invoke(string methodName, float time) { Engine.StartCoroutine(this, InvokeAfter(methodName, time), null); }
+		IEnumerator InvokeAfter(string methodName, float time) { yield return new WaitForSeconds(time); Engine.Invoke(this, methodName, null); }
 
 	}
 }

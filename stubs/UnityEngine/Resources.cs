@@ -35,6 +35,7 @@ namespace UnityEngine
 			Object asset;
 			if (loaded.TryGetValue(key, out asset) && asset) return asset;
 			asset = LoadText(path, type) ?? LoadScriptableObject(path, type) ?? LoadPrefab(path, type);
+			if (asset == null && typeof(Component).IsAssignableFrom(type)) asset = ((GameObject)Load(path, typeof(GameObject))).GetComponent(type);
 			if (asset == null && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Component).IsAssignableFrom(type))
 			{
 				asset = (Object)Activator.CreateInstance(type, true);
@@ -104,8 +105,48 @@ namespace UnityEngine
 			var prefab = new GameObject(componentType.Name, true) { isPlaceholder = true };
 			var component = prefab.AddComponent(componentType);
 			var values = PrefabValues()[componentType.Name] as JObject;
-			if (values != null) JsonConvert.PopulateObject(values.ToString(), component, new JsonSerializerSettings { ContractResolver = new FieldResolver() });
+			if (values != null) PrefabValueConverter.Populate(values, component, prefab);
 			return prefab;
+		}
+
+		/// <summary>
+		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント)、
+		/// 子のオブジェクトは値が JSON のオブジェクト ("$add" で足す・"$disabled" で止めるコンポーネントのクラス名、ほかはそのフィールドの値)、
+		/// 配列は要素数 (null の要素は FillReferences が子で埋める)
+		/// </summary>
+		sealed class PrefabValueConverter : JsonConverter
+		{
+			readonly GameObject prefab;
+			PrefabValueConverter(GameObject prefab) { this.prefab = prefab; }
+
+			internal static void Populate(JObject values, Object target, GameObject prefab)
+			{
+				var go = target as GameObject ?? ((Component)target).gameObject;
+				foreach (var name in values["$add"] ?? new JArray()) go.AddComponent(ComponentTypes()[((string)name).ToLowerInvariant()]);
+				foreach (var name in values["$disabled"] ?? new JArray()) ((Behaviour)go.GetComponent(ComponentTypes()[((string)name).ToLowerInvariant()])).enabled = false;
+				var fields = (JObject)values.DeepClone();
+				fields.Remove("$add");
+				fields.Remove("$disabled");
+				if (target is GameObject) return;
+				var settings = new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new PrefabValueConverter(prefab) } };
+				JsonSerializer.Create(settings).Populate(fields.CreateReader(), target);
+				FillReferences((Component)target);
+			}
+
+			public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+			public override bool CanWrite { get { return false; } }
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				var token = JToken.Load(reader);
+				if (token.Type == JTokenType.String)
+				{
+					var type = ComponentTypes()[((string)token).ToLowerInvariant()];
+					return prefab.GetComponentsInChildren(type, true).FirstOrDefault();
+				}
+				if (token.Type == JTokenType.Object && existingValue is Object existing) Populate((JObject)token, existing, prefab);
+				return existingValue;
+			}
 		}
 
 		static Dictionary<string, Type> ComponentTypes()
@@ -139,6 +180,13 @@ namespace UnityEngine
 				{
 					if (IsStandIn(field.DeclaringType)) continue;
 					var value = field.GetValue(c);
+					if (value is Array array && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+					{
+						for (int i = 0; i < array.Length; i++)
+						{
+							if (!(array.GetValue(i) is Object element && element)) array.SetValue(Placeholder(c.gameObject, field.Name + i, array.GetType().GetElementType()), i);
+						}
+					}
 					if (value != null && !(value is Object o && !o)) continue;
 					var filled = Placeholder(c.gameObject, field.Name, field.FieldType);
 					if (filled != null) field.SetValue(c, filled);

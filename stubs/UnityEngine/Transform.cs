@@ -65,6 +65,8 @@ namespace UnityEngine
 			var t = this;
 			foreach (var part in n.Split('/'))
 			{
+				// プレースホルダーのオブジェクトは、プレハブにあるはずの子を足して答える
+				if (t.gameObject.isPlaceholder && t.children.Find(c => c.name == part) == null) Resources.AddPlaceholder(t.gameObject, part, typeof(Transform));
 				t = t.children.Find(c => c.name == part);
 				if (t == null) return null;
 			}

@@ -1,0 +1,11 @@
+//------------------------------------------------------
+//PP_friends_UpdateStatus
+//------------------------------------------------------
+public class API_friends_UpdateStatus : ApiParserBase
+{
+    public class result
+    {
+		public int ERR_CODE;
+	}
+    
+}
