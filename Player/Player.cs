@@ -53,7 +53,8 @@ public static class Player
 		settings.apiBaseURL[settings.environment] = serverUrl;
 		settings.dbURL[settings.environment] = serverUrl + "db";
 		settings.resourceURL[settings.environment] = serverUrl + "resource";
-		Engine.scenes["systemError"] = () => new GameObject("UIScreenSystemError").AddComponent<UIScreenSystemError>();
+		Engine.scenes["systemError"] = () => UnityEngine.Object.Instantiate(Resources.Load("UIScreenSystemError"));
+		Engine.scenes["MotionTest"] = () => UnityEngine.Object.Instantiate(Resources.Load("motionTest"));
 		PlayerConsole.frontPage = FrontPage;
 		PlayerConsole.describeScreen = DescribeScreen;
 		BuildBootScene();

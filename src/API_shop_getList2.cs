@@ -45,14 +45,10 @@ public class API_shop_getList2 : ApiParserBase
 	}
 
 
-	public class bannerInfo
+	public class bannerInfo : API_user_login.bannerInfo
 	{
-		public string TRANSITION_URL;
 		public string TITLE;
-		public string FILE_PATH;
 		public int BANNER_DIV;
-		public int LINK_DIV;
-		public int LINK_DETAIL;
 	}
 
 

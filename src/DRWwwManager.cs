@@ -182,6 +182,11 @@ public class DRWwwManager : DRWwwBase
 
 	private static DRWwwManager _instance;
 
+	/// <summary>
+	/// 通信ログ (送るパラメータと結果) を表示するか (デバッグ設定で切り替える)
+	/// </summary>
+	public bool isDisplayDebugLog = false;
+
 	public static DRWwwManager Instance
 	{
 		get { return _instance; }
@@ -210,6 +215,12 @@ public class DRWwwManager : DRWwwBase
 	public void callWebAPI2(API api, WWWCallback callback, Dictionary<string, string> param)
 	{
 		Debug.Log("API: " + api + " " + GetAPIPath(api));
+		if (isDisplayDebugLog)
+		{
+			Debug.Log("API param: " + MiniJSON.Json.Serialize(param));
+			WWWCallback resultCallback = callback;
+			callback = head => { Debug.Log("API result: " + api + " " + head._errorCode + " " + MiniJSON.Json.Serialize(head._result)); if (resultCallback != null) resultCallback(head); };
+		}
 		StartCoroutine(callApi2(GetAPIPath(api), callback, param ?? new Dictionary<string, string>()));
 	}
 }

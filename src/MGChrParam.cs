@@ -476,7 +476,7 @@ public class MGChrParam
 	}
 
 	/// <summary>
-	/// ウェーブの始め (指示と効果を消す。ユニットは作り直される)
+	/// ウェーブの始め (指示と効果を消す。ユニットはウェーブと一緒に破棄され、作り直される)
 	/// </summary>
 	public void WaveRestart()
 	{
@@ -484,8 +484,6 @@ public class MGChrParam
 		_skill.EraceAll();
 		_loopEffect.Clear();
 		_wardEffectList.Clear();
-		_work = null;
-		_motion = null;
 	}
 
 	/// <summary>
@@ -502,8 +500,6 @@ public class MGChrParam
 		{
 			Object.Destroy(_work.gameObject);
 		}
-		_work = null;
-		_motion = null;
 	}
 
 	//=========================

@@ -87,7 +87,7 @@ public class MGUnitMotionSS5 : MGUnitMotionBase
 	// Use this for initialization
 	IEnumerator Start()
 	{
-		while(!SASystemManager.IsInit)
+		while(!SADataManager.IsInit)
 		{
 			yield return 0;
 		}

@@ -16,6 +16,38 @@ public class MGUnitWork : AppCustomBehaviour
 
 	bool _isEnemy;
 
+	bool _isTweenActive = false;
+
+	/// <summary>
+	/// 移動中
+	/// </summary>
+	public bool isTweenActive
+	{
+		get{ return _isTweenActive; }
+	}
+
+	/// <summary>
+	/// 指定位置へ time 秒で移動する
+	/// </summary>
+	public void Tween_MoveTarget(Vector3 target, float time, iTween.EaseType easeType)
+	{
+		_isTweenActive = true;
+		iTween.Stop(gameObject);
+		System.Collections.Hashtable args = new System.Collections.Hashtable();
+		args.Add("x", target.x);
+		args.Add("y", target.y);
+		args.Add("time", time);
+		args.Add("easetype", easeType);
+		args.Add("islocal", true);
+		args.Add("oncomplete", "TweenComplete");
+		iTween.MoveTo(gameObject, args);
+	}
+
+	void TweenComplete()
+	{
+		_isTweenActive = false;
+	}
+
 	public void setParam(MGChrParam prm, Vector3 pos)
 	{
 		_basePosition = pos;

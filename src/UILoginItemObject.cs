@@ -6,6 +6,9 @@ using WeldaNex;
 /// </summary>
 public class UILoginItemObject : MonoBehaviour
 {
+	/// <summary>今日・明日の演出の時間</summary>
+	private const float EFFECT_TIME = 0.5f;
+
 	[SerializeField]
 	private Animator _anim;
 
@@ -19,6 +22,7 @@ public class UILoginItemObject : MonoBehaviour
 	private UILabel _amount;
 
 	private bool _standbyFlg;
+	private float _effectTime;
 
 	/// <summary>演出のアニメーター (endFlg:受取済 todayFlg:今日 nextDayFlg:明日)</summary>
 	public Animator Anim
@@ -45,11 +49,17 @@ public class UILoginItemObject : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// アニメーションイベント: 演出の区切り (次のタップを受けられる)
-	/// </summary>
-	public void TriggerNone()
+	void Update()
 	{
-		_standbyFlg = true;
+		// 今日・明日の演出が始まったら、演出の時間の後に次のタップを受ける
+		if (_standbyFlg || !(_anim.GetBool("todayFlg") || _anim.GetBool("nextDayFlg")))
+		{
+			return;
+		}
+		_effectTime += Time.deltaTime;
+		if (_effectTime >= EFFECT_TIME)
+		{
+			_standbyFlg = true;
+		}
 	}
 }

@@ -9,6 +9,18 @@ public class UIOverPageFooterGNavi : UIObj_GNaviFooter
 	/// <summary>チュートリアルのバルーン (クエストボタンを指す)</summary>
 	private const string RES_ID_TUTORIAL_BALLOON = "RES_ID_UITUTORIALBALLOONOBJECT_001";
 
+	// Gナビのボタン (UIObj_GNaviFooter が子のボタンを拾い、ボタン名で遷移先を決める)
+	[SerializeField]
+	private UIButton bt_MyRoom;
+	[SerializeField]
+	private UIButton bt_Quest;
+	[SerializeField]
+	private UIButton bt_Gacha;
+	[SerializeField]
+	private UIButton bt_Shop;
+	[SerializeField]
+	private UIButton bt_Other;
+
 	private GameObject _tutorialBalloon;
 
 	public static new UIOverPageFooterGNavi Instance

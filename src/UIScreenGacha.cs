@@ -4,6 +4,8 @@ using WeldaNex;
 
 public class UIScreenGacha : SAUIScreenBase
 {
+	public const string RES_ID = "RES_ID_UIScreenGacha";
+
 	public class Sender : SAUIContentBase.SenderBase
 	{
 		public int TargetGachaCode = (-1);

@@ -14,6 +14,8 @@ using UnityEngine;
 /// </summary>
 public class UIScreenShop : SAUIScreenBase
 {
+    public const string RES_ID = "RES_ID_UIScreenShop";
+
     #region SHOP
     public class Sender : SAUIContentBase.SenderBase
     {

@@ -87,6 +87,39 @@ public class motionTest : AppCustomBehaviour
 		Create ();
 	}
 
+	bool _isTweenActive = false;
+
+	/// <summary>
+	/// 移動中
+	/// </summary>
+	public bool isTweenActive
+	{
+		get { return _isTweenActive; }
+	}
+
+	/// <summary>
+	/// 指定位置 (ローカル座標) へ time 秒で移動する
+	/// </summary>
+	public void Tween_MoveTarget(Vector3 target, float time)
+	{
+		_isTweenActive = true;
+		iTween.Stop(gameObject);
+		Hashtable args = new Hashtable();
+		args.Add("x", target.x);
+		args.Add("y", target.y);
+		args.Add("z", target.z);
+		args.Add("time", time);
+		args.Add("easetype", iTween.EaseType.linear);
+		args.Add("islocal", true);
+		args.Add("oncomplete", "TweenComplete");
+		iTween.MoveTo(gameObject, args);
+	}
+
+	void TweenComplete()
+	{
+		_isTweenActive = false;
+	}
+
 	public string getDebugText()
 	{
 		return "武器:" + _weaponcurrent + "\n性別:" + _gendercurrent + "\n進化先:" + _currentCharacterId;

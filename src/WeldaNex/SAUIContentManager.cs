@@ -91,7 +91,7 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// 今のページを入れ替える (faderID: 切り替えのフェーダー。スタンドインはフェードしない)
+		/// ページを開いて積む (faderID: 切り替えのフェーダー。スタンドインはフェードしない)
 		/// </summary>
 		public bool PageOpen(string resID, int faderID)
 		{

@@ -1,6 +1,6 @@
 // Stand-in for the LWF component the movie scripts derive from (LWFObjectBase): it loads a stand-in LWF
-// (stubs/LWF/LWF.cs), hands it the handlers, runs it every frame and passes it the screen's touches. Touches
-// come from the console: `touch` touches the screen (down for one frame, up the next).
+// (stubs/LWF/LWF.cs), hands it the handlers, runs it every frame and passes it the screen's touches (the
+// engine's taps: the console's `click`).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,8 +9,6 @@ using Button = LWF.Button;
 
 public class LWFObjectBase : MonoBehaviour
 {
-	static int touchFrame = -2;
-
 	/// <summary>描画するムービーのデータ名</summary>
 	public string lwfName;
 
@@ -19,11 +17,6 @@ public class LWFObjectBase : MonoBehaviour
 	Camera renderCamera;
 	bool touchStart;
 	bool touchEnd;
-
-	static LWFObjectBase()
-	{
-		PlayerConsole.Register("touch", args => touchFrame = Time.frameCount + 1);
-	}
 
 	public LWF.LWF lwf { get; private set; }
 
@@ -97,8 +90,8 @@ public class LWFObjectBase : MonoBehaviour
 
 	public virtual void Update()
 	{
-		touchStart = Time.frameCount == touchFrame;
-		touchEnd = Time.frameCount == touchFrame + 1;
+		touchStart = Input.GetMouseButtonDown(0);
+		touchEnd = Input.GetMouseButtonUp(0);
 		if (touchStart) OnTouchStart();
 		if (touchEnd) OnTouchEnd();
 		if (lwf != null) lwf.Exec(Time.deltaTime);

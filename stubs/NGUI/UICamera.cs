@@ -3,13 +3,17 @@
 // `input NAME TEXT` types into an input and submits it, `show` prints the screen and the text of every active
 // label and input. A button or input is looked for among the active ones on the front page, then in the whole
 // scene; when the front page has none of that name, not even a hidden one, it gets a placeholder of that name,
-// wired by the page as it wires its own.
+// wired by the page as it wires its own. A name that no button has but a label's link ([url=NAME]) has clicks
+// that link: the touch is at the link's line.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
+	/// <summary>最後に触れた位置 (click がラベルのリンクを押す時、その行の位置)</summary>
+	public static Vector3 lastWorldPosition;
+
 	void Awake()
 	{
 		PlayerConsole.Register("click", Click);
@@ -21,11 +25,24 @@ public class UICamera : MonoBehaviour
 	{
 		var name = args.Trim();
 		var button = Find<UIButton>(name);
+		if (button == null && ClickLink(name)) return;
 		if (button == null && HiddenOnFrontPage<UIButton>(name)) { Debug.LogWarning("click: " + name + " is hidden"); return; }
 		button = button ?? AddToFrontPage<UIButton>(name);
 		if (button == null) { Debug.LogWarning("click: no button " + name); return; }
 		if (!button.isEnabled) { Debug.LogWarning("click: " + name + " is disabled"); return; }
 		button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>リンク [url=name] を持つアクティブなラベル (前面のページ、次にシーン全体) のその行を押す</summary>
+	static bool ClickLink(string name)
+	{
+		var page = PlayerConsole.frontPage();
+		var labels = (page == null ? new UILabel[0] : page.GetComponentsInChildren<UILabel>()).Concat(Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>());
+		var label = labels.FirstOrDefault(l => l.UrlPosition(name) != null);
+		if (label == null) return false;
+		lastWorldPosition = label.UrlPosition(name).Value;
+		label.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
 
 	static void TypeInto(string args)

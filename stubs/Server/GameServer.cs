@@ -4,8 +4,9 @@
 //                                temp folder server-stand-in-<port>, emptied at each Start)
 //   /resource/<path>             the file data/resource/<path>
 //   /appli/<group>/<name>.json   the file data/appli/<group>/<name>.json (or <name>@<field>=<value>.json
-//                                when the request's field has that value), each {{field}} in it replaced
-//                                by the request's form field of that name
+//                                when the request's field has that value; <name>@<f1>=<v1>@<f2>=<v2>.json
+//                                when each has, and the variant of the most conditions wins), each
+//                                {{field}} in it replaced by the request's form field of that name
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -229,19 +230,29 @@ namespace Server
 			return false;
 		}
 
-		// <name>@<field>=<value>.json beside <name>.json answers when the request's field has that value.
+		// <name>@<field>=<value>.json beside <name>.json answers when the request's field has that value
+		// (<name>@<f1>=<v1>@<f2>=<v2>.json when each field has its value: the most conditions win).
 		static string AnswerFor(string file, Dictionary<string, string> form)
 		{
 			string name = Path.GetFileNameWithoutExtension(file);
+			string answer = file;
+			int answerConditions = 0;
 			foreach (string variant in Directory.GetFiles(Path.GetDirectoryName(file), name + "@*=*.json"))
 			{
-				string[] condition = Path.GetFileNameWithoutExtension(variant).Substring(name.Length + 1).Split(new[] { '=' }, 2);
-				if (form.TryGetValue(condition[0], out string value) && value == condition[1])
+				string[] conditions = Path.GetFileNameWithoutExtension(variant).Substring(name.Length + 1).Split('@');
+				bool holds = conditions.Length > answerConditions;
+				foreach (string c in conditions)
 				{
-					return variant;
+					string[] condition = c.Split(new[] { '=' }, 2);
+					holds = holds && condition.Length == 2 && form.TryGetValue(condition[0], out string value) && value == condition[1];
+				}
+				if (holds)
+				{
+					answer = variant;
+					answerConditions = conditions.Length;
 				}
 			}
-			return file;
+			return answer;
 		}
 
 		static bool ReadFile(string file, out byte[] body)

@@ -10,9 +10,37 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
+	public enum TextureFormat { ARGB32, RGBA32 }
+
 	public sealed class Texture2D : Texture
 	{
+		/// <summary>無い画像の代わり (空の画像)</summary>
+		Texture2D() { }
+		Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+		Color[] pixels;
+		Color[] Pixels { get { return pixels ?? (pixels = new Color[width * height]); } }
+		public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			var block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					if (x + i >= 0 && x + i < width && y + j >= 0 && y + j < height) block[j * blockWidth + i] = Pixels[(y + j) * width + x + i];
+			return block;
+		}
+		public void SetPixel(int x, int y, Color color) { if (x >= 0 && x < width && y >= 0 && y < height) Pixels[y * width + x] = color; }
+		public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		{
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					if (j * blockWidth + i < colors.Length) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+		}
+		/// <summary>描画しないので何もしない</summary>
+		public void Apply() { }
 	}
 
 	public sealed class Sprite : Object
@@ -21,10 +49,14 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
 	{
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Shader shader { get; set; }
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Color color { get; set; } = Color.white;
@@ -64,6 +96,7 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
+		public float startSize { get; set; } = 1f;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 	}

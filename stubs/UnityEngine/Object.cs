@@ -157,8 +157,12 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (isPlaceholder ? GetComponent(type) : null);
+		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)

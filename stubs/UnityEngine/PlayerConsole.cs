@@ -1,6 +1,6 @@
 // Stand-in for the host's input: typed commands, one a line, run between frames. The engine runs
-// `send NAME METHOD` (an animation event), `wait SECONDS` and `quit`; the UI (NGUI's UICamera) adds
-// `click`, `input` and `show`.
+// `send NAME METHOD` (an animation event), `wait SECONDS`, `quit` and the screen tap of every `click` (alone,
+// it taps the screen); the UI (NGUI's UICamera) adds `click NAME`, `input` and `show`.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -53,6 +53,11 @@ namespace UnityEngine
 			var space = line.IndexOf(' ');
 			var verb = space < 0 ? line : line.Substring(0, space);
 			var args = space < 0 ? "" : line.Substring(space + 1).Trim();
+			if (verb == "click")
+			{
+				Input.Tap();
+				if (args.Length == 0) return;
+			}
 			Action<string> run;
 			if (!commands.TryGetValue(verb, out run))
 			{

@@ -110,8 +110,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント)、
+		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント。"子のパス/クラス名" ならその子にあるもの)、
 		/// 子のオブジェクトは値が JSON のオブジェクト ("$add" で足す・"$disabled" で止めるコンポーネントのクラス名、ほかはそのフィールドの値)、
+		/// "$children" はフィールドに無い子 (パス → その子の値: GameObject.Find や名前で探される子)、
 		/// 配列は要素数 (null の要素は FillReferences が子で埋める)
 		/// </summary>
 		sealed class PrefabValueConverter : JsonConverter
@@ -124,9 +125,11 @@ namespace UnityEngine
 				var go = target as GameObject ?? ((Component)target).gameObject;
 				foreach (var name in values["$add"] ?? new JArray()) go.AddComponent(ComponentTypes()[((string)name).ToLowerInvariant()]);
 				foreach (var name in values["$disabled"] ?? new JArray()) ((Behaviour)go.GetComponent(ComponentTypes()[((string)name).ToLowerInvariant()])).enabled = false;
+				foreach (var child in ((JObject)values["$children"] ?? new JObject()).Properties()) Populate((JObject)child.Value, go.transform.Find(child.Name).gameObject, prefab);
 				var fields = (JObject)values.DeepClone();
 				fields.Remove("$add");
 				fields.Remove("$disabled");
+				fields.Remove("$children");
 				if (target is GameObject) return;
 				var settings = new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new PrefabValueConverter(prefab) } };
 				JsonSerializer.Create(settings).Populate(fields.CreateReader(), target);
@@ -141,8 +144,11 @@ namespace UnityEngine
 				var token = JToken.Load(reader);
 				if (token.Type == JTokenType.String)
 				{
-					var type = ComponentTypes()[((string)token).ToLowerInvariant()];
-					return prefab.GetComponentsInChildren(type, true).FirstOrDefault();
+					var path = (string)token;
+					int slash = path.LastIndexOf('/');
+					var owner = slash < 0 ? prefab.transform : prefab.transform.Find(path.Substring(0, slash));
+					var type = ComponentTypes()[path.Substring(slash + 1).ToLowerInvariant()];
+					return owner.GetComponentsInChildren(type, true).FirstOrDefault();
 				}
 				if (token.Type == JTokenType.Object && existingValue is Object existing) Populate((JObject)token, existing, prefab);
 				return existingValue;
@@ -234,6 +240,7 @@ namespace UnityEngine
 		{
 			var property = base.CreateProperty(member, memberSerialization);
 			property.Writable = true;
+			property.Readable = true;	// 子の値 (JSON のオブジェクト) は private のフィールドにある子に入れる
 			return property;
 		}
 	}

@@ -106,12 +106,15 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	/// <summary>タッチ入力は無い (入力はコンソールのコマンドで来る)</summary>
+	/// <summary>画面のタップはコンソールの click (押した次のフレームで離す)。マルチタッチは無い</summary>
 	public static class Input
 	{
+		static int tapFrame = -2;
+		internal static void Tap() { tapFrame = Time.frameCount + 1; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == tapFrame; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == tapFrame + 1; }
 	}
 
 	public static class Caching

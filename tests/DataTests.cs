@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Server;
+using UnityEngine;
+using WeldaNex;
+using Xunit;
+
+/// <summary>
+/// The API layer's JSON binding (DRWwwBase) and the DB version check of boot (DataBaseVersionUpdater).
+/// </summary>
+public class DataTests
+{
+	public class Item { public int id; public string name; }
+	public class Bound
+	{
+		public int count;
+		public string title;
+		public double rate;
+		public bool flag;
+		public Item first = new Item();
+		public List<Item> items = new List<Item>();
+	}
+
+	static Dictionary<string, object> Json(string text)
+	{
+		return (Dictionary<string, object>)MiniJSON.Json.Deserialize(text);
+	}
+
+	[Fact]
+	public void BindDataFillsFieldsNestedClassesAndListsAndSkipsWhatItCannotBind()
+	{
+		var data = new Bound();
+		DRWwwBase.bindData(Json("{\"count\": \"12\", \"title\": 5, \"rate\": 1.5, \"flag\": true, \"unknown\": 1, \"renamed\": {\"id\": 7, \"name\": \"a\"}, \"items\": [{\"id\": 1}, {\"id\": 2, \"name\": \"b\"}]}"),
+			data, new Dictionary<string, string> { { "renamed", "first" } });
+		Assert.Equal(12, data.count);
+		Assert.Equal("5", data.title);
+		Assert.Equal(1.5, data.rate);
+		Assert.True(data.flag);
+		Assert.Equal(7, data.first.id);
+		Assert.Equal(new[] { 1, 2 }, data.items.ConvertAll(i => i.id).ToArray());
+		Assert.Equal("b", data.items[1].name);
+
+		var bad = new Bound { count = 3 };
+		DRWwwBase.bindData(Json("{\"count\": \"x\", \"title\": \"kept\"}"), bad);
+		Assert.Equal(3, bad.count);
+		Assert.Equal("kept", bad.title);
+	}
+
+	[Fact]
+	public void FindJsonObjectFollowsAPathAndAnswersNullForWhatIsNotThere()
+	{
+		var json = Json("{\"header\": {\"authFlg\": \"1\", \"inner\": {\"x\": 2}}, \"result\": {}}");
+		Assert.Equal("1", DRWwwBase.findJsonObject(json, "header/authFlg"));
+		Assert.Equal(2L, DRWwwBase.findJsonObject(json, "header/inner/x"));
+		Assert.Null(DRWwwBase.findJsonObject(json, "header/missing"));
+		Assert.Null(DRWwwBase.findJsonObject(json, "missing/authFlg"));
+	}
+
+	[Fact]
+	public void TheDBVersionCheckDownloadsANewerVersionOnceAndKeepsTheSameOne()
+	{
+		Scene.Clear();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "dbcheck-" + Guid.NewGuid().ToString("N"));
+		var requests = new List<string>();
+		using (var server = new GameServer(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+		{
+			server.Log = line => { lock (requests) requests.Add(line); };
+			server.Start();
+			var settings = SAGameSettings.Instance;
+			settings.dbURL[settings.environment] = server.Url + "db";
+			settings.resourceURL[settings.environment] = server.Url + "resource";
+			var managers = new GameObject("Managers");
+			managers.AddComponent<SAWWWManager>();
+			managers.AddComponent<SAResourceManager>();
+
+			var first = new GameObject("first").AddComponent<DataBaseVersionUpdater>();
+			Assert.True(Scene.RunUntil(() => first.isComplete || first.isError));
+			Assert.True(first.isComplete, first.ErrorMessage);
+			Assert.True(first.isUpdated);
+			Assert.Contains("GET /db/1", requests);
+			Assert.True(SADataManager.IsInit);
+			Assert.NotEmpty(SADataParser_ResourceID.Instance.ParseList());
+
+			requests.Clear();
+			var second = new GameObject("second").AddComponent<DataBaseVersionUpdater>();
+			Assert.True(Scene.RunUntil(() => second.isComplete || second.isError));
+			Assert.True(second.isComplete, second.ErrorMessage);
+			Assert.False(second.isUpdated);
+			Assert.DoesNotContain("GET /db/1", requests);
+		}
+	}
+}
