@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		/// <summary>無い画像の代わり (空の画像)</summary>
 		Texture2D() { }
-		Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
