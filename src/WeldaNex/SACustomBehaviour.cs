@@ -100,12 +100,14 @@ namespace WeldaNex
 
 		public static T CreateWork<T>(T prefab, Transform parent) where T : UnityEngine.Object
 		{
-			T work = (T)UnityEngine.Object.Instantiate(prefab, parent);
-			GameObject go = work as GameObject;
-			if (go != null)
-			{
-				go.name = prefab.name;
-			}
+			return (T)UnityEngine.Object.Instantiate(prefab, parent);
+		}
+
+		/// <summary>画面・ページを作る (名前はプレハブの名前のまま)</summary>
+		internal static GameObject CreateContentWork(GameObject prefab, Transform parent)
+		{
+			GameObject work = CreateWork(prefab, parent);
+			work.name = prefab.name;
 			return work;
 		}
 	}

@@ -182,7 +182,7 @@ namespace WeldaNex
 			Debug.Log("PageOpen: " + request.ResID);
 			SAResourceManager.GetObject(request.ResID, typeof(GameObject), (resID, result) => {
 				GameObject prefab = result as GameObject;
-				SAUIPageBase page = prefab == null ? null : CreateWork(prefab, CacheTransform).GetComponent<SAUIPageBase>();
+				SAUIPageBase page = prefab == null ? null : CreateContentWork(prefab, CacheTransform).GetComponent<SAUIPageBase>();
 				if (page == null)
 				{
 					WeldaNexDebug.LogError("page not found : " + resID);

@@ -18,7 +18,7 @@ namespace WeldaNex
 			{
 				SAResourceManager.GetObject(resID, typeof(GameObject), (id, result) => {
 					GameObject prefab = result as GameObject;
-					SAUIContentBase content = prefab == null ? null : CreateWork(prefab, CacheTransform).GetComponent<SAUIContentBase>();
+					SAUIContentBase content = prefab == null ? null : CreateContentWork(prefab, CacheTransform).GetComponent<SAUIContentBase>();
 					if (content != null)
 					{
 						content.SetupContent(this, null);

@@ -71,7 +71,7 @@ namespace WeldaNex
 			}
 			SAResourceManager.GetObject(resID, typeof(GameObject), (id, result) => {
 				GameObject prefab = result as GameObject;
-				SAUIScreenBase screen = prefab == null ? null : SACustomBehaviour.CreateWork(prefab, transform).GetComponent<SAUIScreenBase>();
+				SAUIScreenBase screen = prefab == null ? null : SACustomBehaviour.CreateContentWork(prefab, transform).GetComponent<SAUIScreenBase>();
 				if (screen == null)
 				{
 					WeldaNexDebug.LogError("screen not found : " + id);

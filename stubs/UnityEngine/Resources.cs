@@ -193,12 +193,32 @@ namespace UnityEngine
 							if (!(array.GetValue(i) is Object element && element)) array.SetValue(Placeholder(c.gameObject, field.Name + i, array.GetType().GetElementType()), i);
 						}
 					}
-					if (value != null && !(value is Object o && !o)) continue;
+					if (value != null && !(value is Object o && !o))
+					{
+						FillSerializable(value);
+						continue;
+					}
 					var filled = Placeholder(c.gameObject, field.Name, field.FieldType);
 					if (filled != null) field.SetValue(c, filled);
+					if (filled != null) FillSerializable(filled);
 				}
 			}
 			finally { fillDepth--; }
+		}
+
+		/// <summary>Serializable のクラスの中の値も、Unity が読み込んだ時と同じく null にしない</summary>
+		static void FillSerializable(object value, int depth = 0)
+		{
+			var type = value.GetType();
+			if (value is Object || value is string || type.IsArray || Serialization.IsList(type) || !type.IsClass || depth > MAX_FILL_DEPTH) return;
+			foreach (var field in Serialization.Fields(type))
+			{
+				if (typeof(Object).IsAssignableFrom(field.FieldType)) continue;
+				var inner = field.GetValue(value) ?? Placeholder(null, field.Name, field.FieldType);
+				if (inner == null) continue;
+				field.SetValue(value, inner);
+				FillSerializable(inner, depth + 1);
+			}
 		}
 
 		static bool IsStandIn(Type t)
