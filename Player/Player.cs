@@ -1,6 +1,7 @@
 // The start: builds the boot scene's root objects (the managers of src/), points the settings at the game
-// server stand-in (hosted here unless --server URL names one), opens the first screen and runs frames in
-// real time, 30 a second, until Application.Quit or `quit`.
+// server stand-in (hosted here on --port, 8790 by default, unless --server URL names one), opens the first
+// screen (--screen RES_ID, the boot screen by default) and runs frames in real time, 30 a second, until
+// Application.Quit or `quit`.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -20,7 +21,7 @@ public static class Player
 		GameServer server = null;
 		if (serverUrl == null)
 		{
-			server = new GameServer(8790, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
+			server = new GameServer(int.Parse(Option(args, "--port") ?? "8790"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"));
 			server.Log = line => UnityEngine.Debug.Log("server: " + line);
 			server.Start();
 			serverUrl = server.Url;
