@@ -4,7 +4,8 @@ using System.IO;
 
 /// <summary>
 /// The start (Player.exe) run as the README runs it: typed commands in, what it prints out. Each run has its
-/// own home folder, so the player's data (PlayerPrefs, the downloaded DB) starts empty unless reused.
+/// own home folder, so the player's data (PlayerPrefs, the downloaded DB) starts empty unless reused, and
+/// hosts the server stand-in on a free port.
 /// </summary>
 sealed class PlayerRun : IDisposable
 {
@@ -18,6 +19,7 @@ sealed class PlayerRun : IDisposable
 	public string Run(string commands, string args = "", int timeoutSeconds = 120)
 	{
 		var dir = AppDomain.CurrentDomain.BaseDirectory;
+		if (!args.Contains("--server")) args += " --port " + FreePort();
 		var start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "Player.exe") + "\" " + args)
 		{
 			UseShellExecute = false,
@@ -40,6 +42,15 @@ sealed class PlayerRun : IDisposable
 			}
 			return output.Result + error.Result;
 		}
+	}
+
+	static int FreePort()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 
 	public void Dispose()
