@@ -106,7 +106,7 @@ public class MGChrParam
 
 		/// <summary>
 		/// 攻撃を受けた時のキャンセル判定 (行動位置へ進行中の指示が取り消されたら true)
-		/// 必殺技のチャージはどの攻撃でも、それ以外の指示は必殺技・スペシャルコンボで取り消される
+		/// 必殺技 (フィニッシュブロー)・スペシャルコンボを受けると取り消される
 		/// </summary>
 		public bool Cancel(MGDef.ATTACKLOG attackerLog)
 		{
@@ -114,12 +114,7 @@ public class MGChrParam
 			{
 				return false;
 			}
-			if (attackerLog == MGDef.ATTACKLOG.NONE || attackerLog == MGDef.ATTACKLOG.CHANGE)
-			{
-				return false;
-			}
-			if (_actionLog != MGDef.ATTACKLOG.SPECIAL_ATTACK &&
-				attackerLog != MGDef.ATTACKLOG.SPECIAL_ATTACK && attackerLog != MGDef.ATTACKLOG.SPECIAL_COMBO)
+			if (attackerLog != MGDef.ATTACKLOG.SPECIAL_ATTACK && attackerLog != MGDef.ATTACKLOG.SPECIAL_COMBO)
 			{
 				return false;
 			}

@@ -312,10 +312,10 @@ public class MGManager : AppCustomBehaviour
 	}
 
 	/// <summary>
-	/// お知らせのテキスト (バトルのログ)
+	/// お知らせのテキスト (バトルのログに出す)
 	/// </summary>
 	public static void AddInfomationText(string text)
 	{
-		AppDebug.Log("MG: " + text);
+		Debug.Log("MG: " + text);
 	}
 }

@@ -53,23 +53,23 @@ public abstract class UIPageAppBase : SAUIPageBase
 	{
 		if (header._errorCode != DRWwwBase.ERROR_CODE.NO_ERROR)
 		{
-			openErrorDialog(header);
-			Error();
+			openErrorDialog(header, Error);
 			return;
 		}
 		APISuccessCallback(header);
 	}
 
-	private void openErrorDialog(DRWwwBase.Header header)
+	/// <summary>エラーのダイアログ (閉じた時に onClose)</summary>
+	private void openErrorDialog(DRWwwBase.Header header, System.Action onClose = null)
 	{
 		WeldaNexDebug.LogWarning("API error : " + header._errorCode + " " + header.errorMessage);
 		if (header._errorCode == DRWwwBase.ERROR_CODE.MESSAGE_ERROR && !string.IsNullOrEmpty(header.errorMessage))
 		{
-			UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, header.errorTitle, header.errorMessage, false);
+			UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, header.errorTitle, header.errorMessage, false, onClose);
 		}
 		else
 		{
-			UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, "通信エラー", "通信に失敗しました\n\n通信状況をご確認ください", false);
+			UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, "通信エラー", "通信に失敗しました\n\n通信状況をご確認ください", false, onClose);
 		}
 	}
 

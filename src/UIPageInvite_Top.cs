@@ -150,11 +150,7 @@ public class UIPageInvite_Top : UIPageAppBase
 				{
 					invitedButton.isEnabled = false;
 				}
-				string message = "招待を送信しました";
-				if (_sendResult.GET_REWARD)
-				{
-					message += "\n招待報酬を獲得しました！";
-				}
+				string message = "招待を送信しました\n" + (_sendResult.GET_REWARD ? WORD_LIST.INVITE_GET_REWARD : WORD_LIST.INVITE_NOT_GET_REWARD);
 				return UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, "招待", message);
 		}
 		return false;

@@ -51,10 +51,10 @@ namespace WeldaNex
 
 		public static void SetSprite(string resID, getObjectCallback callback, UISprite sprite, bool updateDimension = true)
 		{
-			GetObject(resID, typeof(UIAtlas), (id, result) => {
+			GetObject(resID, typeof(GameObject), (id, result) => {	// アトラスはプレハブ (UIAtlas を持つ): コールバックにはそのプレハブを渡す
 				if (sprite != null)
 				{
-					sprite.atlas = result as UIAtlas;
+					sprite.atlas = result == null ? null : ((GameObject)result).GetComponent<UIAtlas>();
 					sprite.spriteName = id;
 					if (updateDimension)
 					{

@@ -4,7 +4,8 @@
 // label and input. A button or input is looked for among the active ones on the front page, then in the whole
 // scene; when the front page has none of that name, not even a hidden one, it gets a placeholder of that name,
 // wired by the page as it wires its own. A name that no button has but a label's link ([url=NAME]) has clicks
-// that link: the touch is at the link's line.
+// that link: the touch is at the link's line. `click NAME#N` clicks the Nth (from 1; from the end when negative) of
+// the active buttons named NAME.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -74,9 +75,12 @@ public class UICamera : MonoBehaviour
 	/// <summary>名前の (前にあるものほど後に見つかるので) 最後のアクティブなコンポーネント: まず前面のページ、次にシーン全体</summary>
 	static T Find<T>(string name) where T : MonoBehaviour
 	{
+		int hash = name.LastIndexOf('#'), nth;	// NAME#N: その名前のアクティブなものの N 番目 (1 から、show の順。負なら後ろから: 同じ名前のリストのセル)
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash); else nth = -1;
+		System.Func<IEnumerable<T>, T> pick = all => { var named = all.Where(c => c.name == name).ToList(); return named.ElementAtOrDefault(nth > 0 ? nth - 1 : named.Count + nth); };
 		var page = PlayerConsole.frontPage();
-		var found = page == null ? null : page.GetComponentsInChildren<T>().LastOrDefault(c => c.name == name);
-		return found ?? Object.FindObjectsOfType(typeof(T)).Cast<T>().LastOrDefault(c => c.name == name);
+		var found = page == null ? null : pick(page.GetComponentsInChildren<T>());
+		return found ?? pick(Object.FindObjectsOfType(typeof(T)).Cast<T>());
 	}
 
 	/// <summary>前面のページに、その名前の非アクティブなものしか無いか (隠されたボタンは押せない)</summary>

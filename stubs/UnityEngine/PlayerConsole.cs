@@ -1,10 +1,12 @@
 // Stand-in for the host's input: typed commands, one a line, run between frames. The engine runs
-// `send NAME METHOD` (an animation event), `wait SECONDS`, `quit` and the screen tap of every `click` (alone,
-// it taps the screen); the UI (NGUI's UICamera) adds `click NAME`, `input` and `show`.
+// `send NAME METHOD [VALUE]` (an animation event; NGUI's OnPress true), `wait SECONDS`, `quit` and the screen tap of every `click` (alone,
+// it taps the screen); the UI (NGUI's UICamera) adds `click NAME`, `input` and `show`. NAME#N names the Nth
+// (from 1; from the end when negative) of the active objects named NAME.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 
 namespace UnityEngine
@@ -70,10 +72,19 @@ namespace UnityEngine
 
 		static void Send(string args)
 		{
-			var parts = args.Split(new[] { ' ' }, 2);
+			var parts = args.Split(new[] { ' ' }, 3);
 			var go = GameObject.Find(parts[0]);
+			int hash = parts[0].LastIndexOf('#'), nth;	// NAME#N: その名前のアクティブなオブジェクトの N 番目 (1 から、作られた順。負なら後ろから)
+			if (hash > 0 && int.TryParse(parts[0].Substring(hash + 1), out nth))
+			{
+				var named = Engine.SceneObjects().Where(o => o.activeInHierarchy && o.name == parts[0].Substring(0, hash)).ToList();
+				go = named.ElementAtOrDefault(nth > 0 ? nth - 1 : named.Count + nth);
+			}
 			if (go == null) { Debug.LogWarning("send: no active GameObject " + parts[0]); return; }
-			go.SendMessage(parts.Length > 1 ? parts[1] : "", SendMessageOptions.RequireReceiver);
+			object value = null;	// METHOD の後の値 (true/false・整数・文字列): NGUI の OnPress(true) などの引数
+			bool flag; int number;
+			if (parts.Length > 2) value = bool.TryParse(parts[2], out flag) ? (object)flag : int.TryParse(parts[2], out number) ? (object)number : parts[2];
+			go.SendMessage(parts.Length > 1 ? parts[1] : "", value, SendMessageOptions.RequireReceiver);
 		}
 	}
 }

@@ -101,7 +101,13 @@ namespace UnityEngine
 			var name = Path.GetFileName(path);
 			var className = name.StartsWith(RESOURCE_ID_PREFIX, StringComparison.OrdinalIgnoreCase) ? name.Substring(RESOURCE_ID_PREFIX.Length) : name;
 			Type componentType;
-			if (!ComponentTypes().TryGetValue(className.ToLowerInvariant(), out componentType)) return new GameObject(name, true) { isPlaceholder = true };
+			if (!ComponentTypes().TryGetValue(className.ToLowerInvariant(), out componentType))
+			{
+				var blank = new GameObject(name, true) { isPlaceholder = true };
+				var blankValues = PrefabValues()[name] as JObject;
+				if (blankValues != null) PrefabValueConverter.Populate(blankValues, blank, blank);
+				return blank;
+			}
 			var prefab = new GameObject(componentType.Name, true) { isPlaceholder = true };
 			var component = prefab.AddComponent(componentType);
 			var values = PrefabValues()[componentType.Name] as JObject;
@@ -110,10 +116,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント。"子のパス/クラス名" ならその子にあるもの)、
+		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント。"子のパス/クラス名" ならその子にあるもの。"RES_ID_..." ならそのプレハブ)、
 		/// 子のオブジェクトは値が JSON のオブジェクト ("$add" で足す・"$disabled" で止めるコンポーネントのクラス名、ほかはそのフィールドの値)、
-		/// "$children" はフィールドに無い子 (パス → その子の値: GameObject.Find や名前で探される子)、
-		/// 配列は要素数 (null の要素は FillReferences が子で埋める)
+		/// "$children" はフィールドに無い子 (パス → その子の値: GameObject.Find や名前で探される子。その値のクラス名はそのコンポーネントの値)、
+		/// 配列とリストは要素数 (null の要素は FillReferences が子で埋める)
 		/// </summary>
 		sealed class PrefabValueConverter : JsonConverter
 		{
@@ -130,7 +136,7 @@ namespace UnityEngine
 				fields.Remove("$add");
 				fields.Remove("$disabled");
 				fields.Remove("$children");
-				if (target is GameObject) return;
+				if (target is GameObject) { foreach (var c in fields.Properties()) Populate((JObject)c.Value, go.GetComponent(ComponentTypes()[c.Name.ToLowerInvariant()]), prefab); return; }	// 子のオブジェクトの値: クラス名 → そのコンポーネントの値
 				var settings = new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new PrefabValueConverter(prefab) } };
 				JsonSerializer.Create(settings).Populate(fields.CreateReader(), target);
 				FillReferences((Component)target);
@@ -145,10 +151,16 @@ namespace UnityEngine
 				if (token.Type == JTokenType.String)
 				{
 					var path = (string)token;
+					if (path.StartsWith(RESOURCE_ID_PREFIX, StringComparison.OrdinalIgnoreCase))	// 別のプレハブ (アセット) の参照: Instantiate のもと
+					{
+						var asset = (GameObject)Load(path, typeof(GameObject));
+						return objectType == typeof(GameObject) ? asset : (object)asset.GetComponent(objectType);
+					}
 					int slash = path.LastIndexOf('/');
 					var owner = slash < 0 ? prefab.transform : prefab.transform.Find(path.Substring(0, slash));
 					var type = ComponentTypes()[path.Substring(slash + 1).ToLowerInvariant()];
-					return owner.GetComponentsInChildren(type, true).FirstOrDefault();
+					var found = owner.GetComponentsInChildren(type, true).FirstOrDefault();
+					return objectType == typeof(GameObject) && found != null ? found.gameObject : (object)found;	// GameObject の参照: そのコンポーネントのオブジェクト
 				}
 				if (token.Type == JTokenType.Object && existingValue is Object existing) Populate((JObject)token, existing, prefab);
 				return existingValue;
@@ -191,6 +203,13 @@ namespace UnityEngine
 						for (int i = 0; i < array.Length; i++)
 						{
 							if (!(array.GetValue(i) is Object element && element)) array.SetValue(Placeholder(c.gameObject, field.Name + i, array.GetType().GetElementType()), i);
+						}
+					}
+					if (value is IList list && Serialization.IsList(field.FieldType) && typeof(Object).IsAssignableFrom(field.FieldType.GetGenericArguments()[0]))
+					{
+						for (int i = 0; i < list.Count; i++)	// リストも配列と同じ
+						{
+							if (!(list[i] is Object element && element)) list[i] = Placeholder(c.gameObject, field.Name + i, field.FieldType.GetGenericArguments()[0]);
 						}
 					}
 					if (value != null && !(value is Object o && !o))
