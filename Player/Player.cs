@@ -57,6 +57,7 @@ public static class Player
 		Engine.scenes["systemError"] = () => UnityEngine.Object.Instantiate(Resources.Load("UIScreenSystemError"));
 		Engine.scenes["MotionTest"] = () => UnityEngine.Object.Instantiate(Resources.Load("motionTest"));
 		PlayerConsole.frontPage = FrontPage;
+		PlayerConsole.isCovered = IsCovered;
 		PlayerConsole.describeScreen = DescribeScreen;
 		BuildBootScene();
 		SAUISystemManager.setScreenChange(firstScreen);
@@ -74,6 +75,7 @@ public static class Player
 		managers.AddComponent<DRWwwManager>();
 		managers.AddComponent<ChatManager>();
 		managers.AddComponent<AppManager>();
+		managers.AddComponent<FelloPush>();
 		var uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UICamera>();
 		uiRoot.AddComponent<SAUISystemManager>();
@@ -85,6 +87,19 @@ public static class Player
 		if (screen == null) return UnityEngine.Object.FindObjectOfType<UIScreenSystemError>()?.gameObject;
 		var page = screen.OwnerScreenManager.FrontPage;
 		return page != null ? page.gameObject : screen.gameObject;
+	}
+
+	static bool IsCovered(GameObject go)
+	{
+		var screen = SAUISystemManager.Instance == null ? null : SAUISystemManager.Instance.CurrentScreen;
+		if (screen == null) return false;
+		var front = screen.OwnerScreenManager.FrontPage;
+		for (var t = go.transform; t != null; t = t.parent)
+		{
+			var page = t.GetComponent<SAUIPageBase>();
+			if (page != null && page != front && screen.OwnerScreenManager.Pages.Contains(page)) return true;
+		}
+		return false;
 	}
 
 	static string DescribeScreen()

@@ -2,10 +2,10 @@
 // (registered at Awake through PlayerConsole): `click NAME` clicks a button as NGUI does (the OnClick message),
 // `input NAME TEXT` types into an input and submits it, `show` prints the screen and the text of every active
 // label and input. A button or input is looked for among the active ones on the front page, then in the whole
-// scene; when the front page has none of that name, not even a hidden one, it gets a placeholder of that name,
+// scene but the pages under the front one; when the front page has none of that name, not even a hidden one, it gets a placeholder of that name,
 // wired by the page as it wires its own. A name that no button has but a label's link ([url=NAME]) has clicks
 // that link: the touch is at the link's line. `click NAME#N` clicks the Nth (from 1; from the end when negative) of
-// the active buttons named NAME.
+// the active buttons named NAME. `input NAME VALUE` moves the slider NAME to that value.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -38,7 +38,7 @@ public class UICamera : MonoBehaviour
 	static bool ClickLink(string name)
 	{
 		var page = PlayerConsole.frontPage();
-		var labels = (page == null ? new UILabel[0] : page.GetComponentsInChildren<UILabel>()).Concat(Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>());
+		var labels = (page == null ? new UILabel[0] : page.GetComponentsInChildren<UILabel>()).Concat(Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>().Where(l => !PlayerConsole.isCovered(l.gameObject)));
 		var label = labels.FirstOrDefault(l => l.UrlPosition(name) != null);
 		if (label == null) return false;
 		lastWorldPosition = label.UrlPosition(name).Value;
@@ -51,6 +51,8 @@ public class UICamera : MonoBehaviour
 		var space = args.IndexOf(' ');
 		var name = space < 0 ? args : args.Substring(0, space);
 		var text = space < 0 ? "" : args.Substring(space + 1);
+		var slider = Find<UISlider>(name);
+		if (slider != null) { slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture); return; }	// スライダーはその値に動かす
 		var input = Find<UIInput>(name);
 		if (input == null && HiddenOnFrontPage<UIInput>(name)) { Debug.LogWarning("input: " + name + " is hidden"); return; }
 		input = input ?? AddToFrontPage<UIInput>(name);
@@ -80,7 +82,7 @@ public class UICamera : MonoBehaviour
 		System.Func<IEnumerable<T>, T> pick = all => { var named = all.Where(c => c.name == name).ToList(); return named.ElementAtOrDefault(nth > 0 ? nth - 1 : named.Count + nth); };
 		var page = PlayerConsole.frontPage();
 		var found = page == null ? null : pick(page.GetComponentsInChildren<T>());
-		return found ?? pick(Object.FindObjectsOfType(typeof(T)).Cast<T>());
+		return found ?? pick(Object.FindObjectsOfType(typeof(T)).Cast<T>().Where(c => !PlayerConsole.isCovered(c.gameObject)));
 	}
 
 	/// <summary>前面のページに、その名前の非アクティブなものしか無いか (隠されたボタンは押せない)</summary>

@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		/// <summary>いちばん前のページ (スタートが UI の仕組みから教える)</summary>
 		public static Func<GameObject> frontPage = () => null;
+		/// <summary>前面でないページの中にあって、触れないか (スタートが UI の仕組みから教える)</summary>
+		public static Func<GameObject, bool> isCovered = go => false;
 		/// <summary>画面とページのスタックの説明 (スタートが教える)</summary>
 		public static Func<string> describeScreen = () => "";
 

@@ -117,7 +117,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// プレハブの値: 各フィールドの値。オブジェクトの参照は値がクラス名 (プレハブにあるそのコンポーネント。"子のパス/クラス名" ならその子にあるもの。"RES_ID_..." ならそのプレハブ)、
-		/// 子のオブジェクトは値が JSON のオブジェクト ("$add" で足す・"$disabled" で止めるコンポーネントのクラス名、ほかはそのフィールドの値)、
+		/// 子のオブジェクトは値が JSON のオブジェクト ("$add" で足す・"$disabled" で止めるコンポーネントのクラス名、"$inactive": true で非アクティブ、"$only": true で GetComponent に足さずに答える、ほかはそのフィールドの値)、
 		/// "$children" はフィールドに無い子 (パス → その子の値: GameObject.Find や名前で探される子。その値のクラス名はそのコンポーネントの値)、
 		/// 配列とリストは要素数 (null の要素は FillReferences が子で埋める)
 		/// </summary>
@@ -131,11 +131,15 @@ namespace UnityEngine
 				var go = target as GameObject ?? ((Component)target).gameObject;
 				foreach (var name in values["$add"] ?? new JArray()) go.AddComponent(ComponentTypes()[((string)name).ToLowerInvariant()]);
 				foreach (var name in values["$disabled"] ?? new JArray()) ((Behaviour)go.GetComponent(ComponentTypes()[((string)name).ToLowerInvariant()])).enabled = false;
+				if (values["$inactive"] != null) go.SetActive(false);
+				if (values["$only"] != null) go.isPlaceholder = false;	// GetComponent は持つものだけで答える
 				foreach (var child in ((JObject)values["$children"] ?? new JObject()).Properties()) Populate((JObject)child.Value, go.transform.Find(child.Name).gameObject, prefab);
 				var fields = (JObject)values.DeepClone();
 				fields.Remove("$add");
 				fields.Remove("$disabled");
 				fields.Remove("$children");
+				fields.Remove("$inactive");
+				fields.Remove("$only");
 				if (target is GameObject) { foreach (var c in fields.Properties()) Populate((JObject)c.Value, go.GetComponent(ComponentTypes()[c.Name.ToLowerInvariant()]), prefab); return; }	// 子のオブジェクトの値: クラス名 → そのコンポーネントの値
 				var settings = new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new PrefabValueConverter(prefab) } };
 				JsonSerializer.Create(settings).Populate(fields.CreateReader(), target);
