@@ -249,11 +249,11 @@ public class MGManager : AppCustomBehaviour
 		bool isTimeOver = !isTutorial && DateTime.Now > Battle.getBattleEndTime;
 		if (!Battle.IsAlive(MGDef.TEAM.ENEMY))
 		{
-			UI.PageOpen("RES_ID_UIPAGEMAINGAME_WINBATTLE");
+			UI.SwapPage("RES_ID_UIPAGEMAINGAME_WINBATTLE", string.Empty);
 		}
 		else if (!Battle.IsAlive(MGDef.TEAM.PLAYER) || isTimeOver)
 		{
-			UI.PageOpen("RES_ID_UIPAGEMAINGAME_LOSEBATTLE");
+			UI.SwapPage("RES_ID_UIPAGEMAINGAME_LOSEBATTLE", string.Empty);
 		}
 		else
 		{

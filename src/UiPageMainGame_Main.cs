@@ -34,7 +34,6 @@ public class UIPageMainGame_Main : UIPageAppBase
         	MGManager.SoulBurst.UpdateSoulBurstGauge(10);
 		else
         	MGManager.SoulBurst.UpdateSoulBurstGauge(1);
-        if (Time.frameCount % 60 == 0) { string dbg = "DBG touch=" + IsTouchEnable + " act=" + MGManager.Action.IsBusy + " cur=" + (_currentActionParam != null) + " in=" + (_currentInputParam != null); foreach (var p in MGManager.Battle.AllParam) dbg += " [" + p.Name + " hp=" + p.NowHp + " sp=" + p.NowSp + " " + (p.Motion == null ? "null" : p.Motion.Motion + "/" + p.Motion.IsMotionEndOrIdle) + " t=" + p.Order.TimeCount + " " + p.Order.Mode + "]"; Debug.Log(dbg); }
         //ボタンはタッチ有効まで押せないようにする
         if (!IsTouchEnable)
         {

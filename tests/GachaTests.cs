@@ -14,20 +14,14 @@ using Xunit;
 public class GachaTests
 {
 	/// <summary>タイトルからマイページへ (ダウンロード、フェードのアニメーションの終わり、ログインボーナスを閉じるタップ)</summary>
-	const string ToMyPage = "wait 9\nclick btTitle\nwait 2\nclick btOk\nwait 5\nsend _objTransitionBoard moveToNext\nwait 7\nclick\nwait 2\n";
-
-	/// <summary>サインイン済みの端末 (チュートリアル完了) の PlayerPrefs</summary>
-	static string SignedInPrefs(string more = "")
-	{
-		return "{\"USER_ID\": \"100001\", \"PASSWORD\": \"pass\", \"USER_NAME\": \"アルケミスト\", \"TUTORIAL_STEP\": \"STEP_990_FINISHED\"" + more + "}";
-	}
+	const string ToMyPage = "wait 9\nclick btTitle\nwait 2\nclick btOk\nwait 3\nsend _objTransitionBoard moveToNext\nwait 4\nclick\nwait 1\n";
 
 	static PlayerRun SignedIn()
 	{
 		var player = new PlayerRun();
 		var dir = Path.Combine(player.Home, ".config", "unity3d", "Talrolio", "SoulsAlchemist");
 		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), SignedInPrefs());
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"USER_ID\": \"100001\", \"PASSWORD\": \"pass\", \"USER_NAME\": \"アルケミスト\", \"TUTORIAL_STEP\": \"STEP_990_FINISHED\"}");
 		return player;
 	}
 
@@ -62,8 +56,8 @@ public class GachaTests
 		using (var player = SignedIn())
 		{
 			var output = player.Run(ToMyPage + "click bt_Gacha\nwait 3\n"
-				+ "click btExecute#3\nwait 1\nshow\nclick btYes\nwait 6\nclick\nwait 3\nshow\nclick btSkip\nwait 1\nshow\nclick btOk\nwait 3\n"
-				+ "click btExecute#2\nwait 1\nclick btYes\nwait 6\nclick\nwait 3\nshow\nclick btOk\nwait 3\n"
+				+ "click btExecute#3\nwait 1\nshow\nclick btYes\nwait 5\nclick\nwait 2\nshow\nclick btSkip\nwait 1\nshow\nclick btOk\nwait 3\n"
+				+ "click btExecute#2\nwait 1\nclick btYes\nwait 5\nclick\nwait 2\nshow\nclick btOk\nwait 3\n"
 				+ "click btExecute#1\nwait 1\nclick btYes\nwait 2\nshow\nclick btYes\nwait 3\nshow\nquit\n");
 			var shows = Shows(output);
 			Assert.Contains("ソウルジェムを50個消費して", shows[0]);
@@ -99,7 +93,7 @@ public class GachaTests
 			Assert.Contains("GoogleIAB: purchase jp.co.talrolio.soulsalchemist.gem005: not paid", output);
 			Assert.Contains("_titleLabel: 購入失敗", shows[3]);
 			Assert.Contains("_stoneLabel: 120", shows[3]);
-			Assert.Equal(1, Regex.Matches(output, "API: SHOP_EXECUTE").Count);
+			Assert.Single(Regex.Matches(output, "API: SHOP_EXECUTE"));
 			Assert.Contains("_messageLabel: 召喚チケットを1枚購入しました。", shows[4]);
 		}
 	}
@@ -124,11 +118,15 @@ public class GachaTests
 	public void APurchaseTheTestSetAsPaidGoesToShopExecuteAndShowsItsResult()
 	{
 		Scene.Clear();
+		// サインイン済みで今月の年齢確認を済ませた端末 (AccountManager が覚えている値も替える)
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "paid-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"),
-			SignedInPrefs(", \"USER_AGE\": \"20\", \"USER_AGEDAY\": \"" + DateTime.Now.ToString("yyyyMMddHHmmss") + "\""));
-		Application.persistentDataPath = Application.persistentDataPath;
+		AccountManager.UserId = "100001";
+		AccountManager.UserPassword = "pass";
+		AccountManager.UserName = "アルケミスト";
+		AccountManager.UserAge = "20";
+		AccountManager.UserAgeDay = DateTime.Now.ToString("yyyyMMddHHmmss");
+		AccountManager.UserPaySum = 0;
+		AccountManager.TutorialStep = UIPageTutorial_Top.TUTORIAL_STATE.STEP_990_FINISHED.ToString();
 		var console = Console.Out;
 		var log = new StringWriter();
 		Console.SetOut(TextWriter.Synchronized(log));
@@ -141,7 +139,7 @@ public class GachaTests
 				server.Start();
 				Player.Start(server.Url, "RES_ID_UIScreenBoot");
 				PlayerConsole.Listen(new StringReader(ToMyPage + "click bt_Shop\nwait 3\nclick btBuy#1\nwait 3\nshow\nclick btOk\nwait 2\nshow\n"));
-				Assert.True(Scene.RunUntil(() => Shows(log.ToString()).Length >= 2, 60f), log.ToString());
+				Assert.True(Scene.RunUntil(() => log.ToString().Contains("pages: UIPageGemShop > UIPageGemShopResult"), 60f), log.ToString());
 			}
 			var output = log.ToString();
 			var shows = Shows(output);

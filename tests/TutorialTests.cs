@@ -18,8 +18,9 @@ public class TalkTestPage : SAUIPageBase
 }
 
 /// <summary>
-/// The tutorial of a new user (its steps kept in AccountManager.TutorialStep: prologue, talks, gacha, formation,
-/// tutorial map, up to the tutorial battles and at the end my page) and the talk scenes (UIPageCommon_Talk).
+/// The tutorial of a new user (its steps kept in AccountManager.TutorialStep: prologue, talks, battles fought on the
+/// talk's commands, gacha, formation, tutorial map, ticket gacha and at the end my page) and the talk scenes
+/// (UIPageCommon_Talk), through Player; then the step order and the talk's rules in-process.
 /// </summary>
 public class TutorialTests
 {
@@ -43,6 +44,11 @@ public class TutorialTests
 		return Regex.Match(File.ReadAllText(PrefsFile(player)), "\"TUTORIAL_STEP\":\"([^\"]*)\"").Groups[1].Value;
 	}
 
+	/// <summary>an order in a battle: the command input's show animation ends, attack, its hide animation ends</summary>
+	const string Order = "send UIObjectMainGame_CommandInput(Clone)#-1 ShowAnimationEnd\nclick btAttack\nsend UIObjectMainGame_CommandInput(Clone)#1 HideAnimationEnd\n";
+	/// <summary>the enemy's motions end (the animation event), every half second for three seconds</summary>
+	static readonly string EnemyMotions = string.Concat(Enumerable.Repeat("send _animator#1 TriggerNone\nwait 0.5\n", 6).ToArray());
+
 	/// <summary>taps (click NAME) with a pause after each (a talk's line is typed out within 2 seconds)</summary>
 	static string Taps(string name, int count, float pause = 2)
 	{
@@ -50,7 +56,7 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void ThePrologueAndTheTalksRunInOrderAndARestartGoesOnAtTheKeptStepUpToTheFirstBattle()
+	public void ThePrologueAndTheTalksRunInOrderAndARestartGoesOnAtTheKeptStepThroughTheFirstBattle()
 	{
 		using (var player = new PlayerRun())
 		{
@@ -63,13 +69,20 @@ public class TutorialTests
 			Assert.Equal(3, Regex.Matches(output, "API: TRACKING_ACT").Count);	// each step reports its start
 			Assert.Equal("STEP_21_TALK", KeptStep(player));
 
-			var next = player.Run(ToTutorial + "show\n" + Taps("bt_TapArea", 2) + "wait 3\nquit\n");
+			// after the restart: the second talk, then the first battle (the enemy's motions end on animation events): its
+			// popup, the order its talk asks for, the fight to the enemy's defeat, its last line, and the talk after it
+			var next = player.Run(ToTutorial + "show\n" + Taps("bt_TapArea", 2) + "wait 3\nsend _animator#1 TriggerNone\nwait 3\n" + Taps("bt_TapArea", 1)
+				+ "show\nclick btOk\nwait 2\nshow\n" + Order + EnemyMotions + EnemyMotions + "show\nclick bt_TapArea\nwait 4\nshow\nquit\n");
 			Assert.Contains("pages: UIPageTutorial_Top > UIPageCommon_Talk", next);
 			Assert.Contains("_labelSerif: 大変だ！ガルド帝国の兵がもう村まで来てる！", next);
 			Assert.DoesNotContain("PROLOGUE", next);
-			Assert.Contains("ScreenChange: RES_ID_UISCREENMAINGAME", next);
 			Assert.Contains("PageOpen: RES_ID_UIPAGEMAINGAME_STARTTUTORIALBATTLE", next);
-			Assert.Equal("STEP_30_BATTLE", KeptStep(player));
+			Assert.Contains("UIPageMainGame_PopUpTutorial/_labelCaption: ファントムに命令して敵を倒そう", next);
+			Assert.Contains("UIObjectMainGame_CommandInput(Clone)/_labelPhantomName: 炎の剣士", next);
+			Assert.Contains("RES_ID_UIOBJECTMAINGAME_DAMAGEDISP(Clone)/_labelNumber: 211", next);
+			Assert.Contains("UIPageMainGame_Tutorial/_talkTypeWriter/_labelSerif: やったね！", next);
+			Assert.Contains("_labelSerif: なんとか追い払えたね。", next);
+			Assert.Equal("STEP_31_TALK", KeptStep(player));
 		}
 	}
 
@@ -81,7 +94,7 @@ public class TutorialTests
 			Register(player, "STEP_50_GACHA");
 			// the gacha screen's single pull (the movie's taps), its talk; the formation's two talks (the second one puts
 			// the new phantom in at its line 30); a talk; the first tutorial map (the point's appear animation events)
-			var output = player.Run(ToTutorial + "click btExecute#2\nwait 1\nclick btYes\nwait 4\n" + Taps("", 3, 3) + "show\n" + Taps("bt_TapArea", 2) + "wait 4\n"
+			var output = player.Run(ToTutorial + "click btExecute#2\nwait 1\nclick btYes\nwait 5\nclick\nwait 3\nshow\n" + Taps("bt_TapArea", 2) + "wait 4\n"
 				+ Taps("bt_TapArea", 2) + "wait 3\nshow\n" + Taps("bt_TapArea", 4) + "wait 3\n" + Taps("bt_TapArea", 2) + "wait 3\n"
 				+ "send UIPageMap_Normal_Appear(Clone) finishAnimation\nwait 1\nsend _animatorWork finishAnimation\nwait 2\nshow\n"
 				+ "click bt_TapArea\nwait 2\nclick btMapPointObject\nwait 2\nshow\nclick btFrameBack\nclick btFrameBack#1\nwait 3\nclick bt_TapArea\nwait 4\nquit\n");
@@ -96,7 +109,7 @@ public class TutorialTests
 
 			// the ticket gacha after the last battle: its talk, the pull, the result, the last talk and my page
 			Register(player, "STEP_160_GACHA");
-			var last = player.Run(ToTutorial + "show\n" + Taps("bt_TapArea", 2) + "click btExecuteGacha\nwait 3\n" + Taps("", 3, 3) + "show\nclick btNext\nwait 3\n"
+			var last = player.Run(ToTutorial + "show\n" + Taps("bt_TapArea", 2) + "click btExecuteGacha\nwait 5\nclick\nwait 3\nshow\nclick btNext\nwait 3\n"
 				+ Taps("bt_TapArea", 1) + "show\n" + Taps("bt_TapArea", 1) + "wait 3\nquit\n");
 			Assert.Contains("UIPageTutorial_GachaTop/_lableTitle: ツバサチケットガチャ", last);
 			Assert.Contains("pages: UIPageTutorial_GachaResult", last);
