@@ -1,7 +1,7 @@
 // The start: builds the boot scene's root objects (the managers of src/), points the settings at the game
 // server stand-in (hosted here on --port, 8790 by default, unless --server URL names one), opens the first
-// screen (--screen RES_ID, the boot screen by default) and runs frames in real time, 30 a second, until
-// Application.Quit or `quit`.
+// screen (--screen RES_ID, the boot screen by default) and runs frames, 30 a second of game time, until
+// Application.Quit or `quit`; game time runs --speed times as fast as real time (1 by default).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -26,6 +26,7 @@ public static class Player
 			server.Start();
 			serverUrl = server.Url;
 		}
+		Time.timeScale = float.Parse(Option(args, "--speed") ?? "1", System.Globalization.CultureInfo.InvariantCulture);
 		Start(serverUrl, Option(args, "--screen") ?? "RES_ID_UIScreenBoot");
 		PlayerConsole.Listen(System.Console.In);
 		var clock = Stopwatch.StartNew();
@@ -33,7 +34,7 @@ public static class Player
 		{
 			var frameStart = clock.Elapsed.TotalSeconds;
 			Engine.Frame();
-			var rest = FRAME_TIME - (clock.Elapsed.TotalSeconds - frameStart);
+			var rest = FRAME_TIME / Time.timeScale - (clock.Elapsed.TotalSeconds - frameStart);
 			if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
 		}
 		PlayerPrefs.Save();

@@ -138,11 +138,11 @@ public class BattleTests
 
 	static readonly API_maingame_startQuest.skillInfo Attack = Skill(MGDef.SKILL_MASTER_DIV.NONE, Effect(MGDef.SKILL_EFFECT_DIV.ATTACK_1, MGDef.TARGET_DIV.ATACK_BIT));
 
-	/// <summary>the fire unit: ATK 200, DEF 50; its special strikes the target 4 times</summary>
+	/// <summary>the fire unit: ATK 200, DEF 50, no critical hit (even on a weak target's 20 %); its special strikes the target 4 times</summary>
 	static API_maingame_startQuest.formationInfo Unit(params API_maingame_startQuest.skillInfo[] skills)
 	{
 		var unit = new API_maingame_startQuest.phantomInfo { CHARA_ID = 1, ITEM_NAME = "炎", FILE_PATH = "5010001", RARE_RANK = "30", HP = 1000, ATK = 200, DEF = 50, SPD = 100,
-			CRIT_DAMAGE_RATE = 50, ATTRIBUTE_CODE = (int)AppDef.Element.FIRE, WEAPON = 1,
+			CRIT_PCT = -20, CRIT_DAMAGE_RATE = 50, ATTRIBUTE_CODE = (int)AppDef.Element.FIRE, WEAPON = 1,
 			skillList = new[] { Attack, Skill(MGDef.SKILL_MASTER_DIV.SPECIAL, Effect(MGDef.SKILL_EFFECT_DIV.ATTACK_1, MGDef.TARGET_DIV.ATACK_BIT, 100, 4)) }.Concat(skills).ToList() };
 		return new API_maingame_startQuest.formationInfo { ITEM_CODE = 1, ITEM_NAME = "炎", phantomList = { unit } };
 	}

@@ -13,8 +13,8 @@ using Xunit;
 /// </summary>
 public class GachaTests
 {
-	/// <summary>タイトルからマイページへ (ダウンロード、フェードのアニメーションの終わり、ログインボーナスを閉じるタップ)</summary>
-	const string ToMyPage = "wait 9\nclick btTitle\nwait 2\nclick btOk\nwait 3\nsend _objTransitionBoard moveToNext\nwait 4\nclick\nwait 1\n";
+	/// <summary>タイトルからマイページ (ログインボーナスの上のフッター) へ: ダウンロード、フェードのアニメーションの終わり</summary>
+	const string ToMyPage = "wait 9\nclick btTitle\nwait 2\nclick btOk\nwait 3\nsend _objTransitionBoard moveToNext\nwait 4\n";
 
 	static PlayerRun SignedIn()
 	{
@@ -129,26 +129,43 @@ public class GachaTests
 		AccountManager.TutorialStep = UIPageTutorial_Top.TUTORIAL_STATE.STEP_990_FINISHED.ToString();
 		var console = Console.Out;
 		var log = new StringWriter();
-		Console.SetOut(TextWriter.Synchronized(log));
+		var writer = TextWriter.Synchronized(log);
+		Func<string> output = () => { lock (writer) return log.ToString(); };
+		Func<string, bool> front = name =>
+		{
+			var screen = SAUISystemManager.Instance == null ? null : SAUISystemManager.Instance.CurrentScreen;
+			var page = screen == null ? null : screen.OwnerScreenManager.FrontPage;
+			return page != null && page.name == name && page.IsTouchEnable;
+		};
+		// コンソールに1行ずつ打ち、そうなるまでフレームを進める (テストが終わった後に残る行は無い)
+		Action<string, Func<bool>> type = (command, until) =>
+		{
+			PlayerConsole.Listen(new StringReader(command + "\n"));
+			Assert.True(Scene.RunUntil(until, 30f), command + ":\n" + output());
+		};
+		Console.SetOut(writer);
 		GoogleIAB.paidProducts.Add("jp.co.talrolio.soulsalchemist.gem005");
 		try
 		{
 			using (var server = new GameServer(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
 			{
-				server.Log = line => Debug.Log("server: " + line);
 				server.Start();
 				Player.Start(server.Url, "RES_ID_UIScreenBoot");
-				PlayerConsole.Listen(new StringReader(ToMyPage + "click bt_Shop\nwait 3\nclick btBuy#1\nwait 3\nshow\nclick btOk\nwait 2\nshow\n"));
-				Assert.True(Scene.RunUntil(() => log.ToString().Contains("pages: UIPageGemShop > UIPageGemShopResult"), 60f), log.ToString());
+				Assert.True(Scene.RunUntil(() => front("UIPageTitle_Top"), 30f), output());
+				type("click btTitle", () => front("UIPageCommon_OkDialog"));
+				type("click btOk", () => output().Contains("Audio: play RES_ID_SE_0003"));
+				type("send _objTransitionBoard moveToNext", () => front("UIPageLoginBonus"));
+				type("click bt_Shop", () => front("UIPageGemShop") && UnityEngine.Object.FindObjectsOfType(typeof(UIShopObj_GemCell)).Length > 0);
+				type("click btBuy#1", () => front("UIPageCommon_OkDialog"));
+				type("show", () => output().Contains("pages: UIPageGemShop > UIPageShop_APIConnectDialog > UIPageCommon_OkDialog"));
+				type("click btOk", () => front("UIPageGemShopResult"));
+				type("show", () => output().Contains("pages: UIPageGemShop > UIPageGemShopResult"));
 			}
-			var output = log.ToString();
-			var shows = Shows(output);
-			Assert.Contains("GoogleIAB: purchase jp.co.talrolio.soulsalchemist.gem005: paid", output);
-			Assert.Contains("API: SHOP_EXECUTE", output);
-			Assert.Contains("pages: UIPageGemShop > UIPageShop_APIConnectDialog > UIPageCommon_OkDialog", shows[0]);
+			var shows = Shows(output());
+			Assert.Contains("GoogleIAB: purchase jp.co.talrolio.soulsalchemist.gem005: paid", output());
+			Assert.Single(Regex.Matches(output(), "API: SHOP_EXECUTE"));
 			Assert.Contains("_titleLabel: 購入完了", shows[0]);
-			Assert.Contains("GoogleIAB: consume jp.co.talrolio.soulsalchemist.gem005\n", output.Replace("\r", ""));
-			Assert.Contains("pages: UIPageGemShop > UIPageGemShopResult", shows[1]);
+			Assert.Contains("GoogleIAB: consume jp.co.talrolio.soulsalchemist.gem005\n", output().Replace("\r", ""));
 			Assert.Contains("_label: 所持数 120 ▶ 125", shows[1]);
 			Assert.Equal("1", SADataManager.execSelectSQL(SADataManager.DB_KIND.USER, "SELECT STATUS FROM PAYMENT_TBL")[0]["STATUS"]);
 			Assert.Equal(120, AccountManager.UserPaySum);

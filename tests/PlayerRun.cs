@@ -4,8 +4,8 @@ using System.IO;
 
 /// <summary>
 /// The start (Player.exe) run as the README runs it: typed commands in, what it prints out. Each run has its
-/// own home folder, so the player's data (PlayerPrefs, the downloaded DB) starts empty unless reused, and
-/// hosts the server stand-in on a free port.
+/// own home folder, so the player's data (PlayerPrefs, the downloaded DB) starts empty unless reused, hosts
+/// the server stand-in on a free port and runs game time at the tests' speed.
 /// </summary>
 sealed class PlayerRun : IDisposable
 {
@@ -20,6 +20,7 @@ sealed class PlayerRun : IDisposable
 	{
 		var dir = AppDomain.CurrentDomain.BaseDirectory;
 		if (!args.Contains("--server")) args += " --port " + FreePort();
+		if (!args.Contains("--speed")) args += " --speed " + Scene.Speed;
 		var start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "Player.exe") + "\" " + args)
 		{
 			UseShellExecute = false,

@@ -6,12 +6,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// In-process tests run the engine's frames themselves; each starts from an empty scene.
+/// In-process tests run the engine's frames themselves; each starts from an empty scene. Game time runs
+/// Speed times as fast as real time (the waits of the console too).
 /// </summary>
 static class Scene
 {
+	public const int Speed = 4;
+
 	static Scene()
 	{
+		Time.timeScale = Speed;
 		Engine.scenes["empty"] = () => { };
 		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scene-" + Guid.NewGuid().ToString("N"));
 	}

@@ -22,7 +22,7 @@ public class UnitsTests
 {
 	/// <summary>the formation screen; to the change page of the deck's Nth folder; its first unit held (a long press) to the detail</summary>
 	const string ToFormation = "wait 3\n";
-	static string ToDetail(int folder) { return ToFormation + "click bt_Change#" + folder + "\nwait 3\nsend PhantomItem#1 OnPress true\nwait 1\n"; }
+	static string ToDetail(int folder) { return ToFormation + "click bt_Change#" + folder + "\nwait 3\nsend PhantomItem#1 OnPress true\nwait 3\n"; }
 	static string ToMagicStones(int folder) { return ToDetail(folder) + "click bt_MagicStone\nwait 3\n"; }
 
 	static string Run(string commands, string screen = "RES_ID_UIScreenCharaFormation")
