@@ -7,7 +7,8 @@ using WeldaNex;
 using Xunit;
 
 /// <summary>
-/// The API layer's JSON binding (DRWwwBase) and the DB version check of boot (DataBaseVersionUpdater).
+/// The API layer's JSON binding (DRWwwBase) and the DB version check of boot (DataBaseVersionUpdater), with a
+/// master parser reading the DB it downloads.
 /// </summary>
 public class DataTests
 {
@@ -81,6 +82,10 @@ public class DataTests
 			Assert.Contains("GET /db/1", requests);
 			Assert.True(SADataManager.IsInit);
 			Assert.NotEmpty(SADataParser_ResourceID.Instance.ParseList());
+			var poison = DataParser_SkillAffectData.Instance.ParseByKey("21");	// a row of the master DB by its effect div
+			Assert.Equal(new object[] { "7", "21", 7, "毒", 3, 0, 1, 0, 0 },
+				new object[] { poison._pkValue, poison._keyValue, poison._id, poison._name, poison._sub_categoly, poison._overlap, poison._owner_dead, poison._passive, poison._del_flag });
+			Assert.Null(DataParser_SkillAffectData.Instance.ParseByKey("99"));
 
 			requests.Clear();
 			var second = new GameObject("second").AddComponent<DataBaseVersionUpdater>();
