@@ -1,3 +1,5 @@
+// Stand-in for Google Play Games services (a sign-in service): signs in at once and counts the events
+// on the device; nothing is sent.
 using System.Collections.Generic;
 
 /// <summary>

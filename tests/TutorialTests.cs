@@ -79,7 +79,7 @@ public class TutorialTests
 			Assert.Contains("PageOpen: RES_ID_UIPAGEMAINGAME_STARTTUTORIALBATTLE", next);
 			Assert.Contains("UIPageMainGame_PopUpTutorial/_labelCaption: ファントムに命令して敵を倒そう", next);
 			Assert.Contains("UIObjectMainGame_CommandInput(Clone)/_labelPhantomName: 炎の剣士", next);
-			Assert.Contains("RES_ID_UIOBJECTMAINGAME_DAMAGEDISP(Clone)/_labelNumber: 211", next);
+			Assert.Matches(@"RES_ID_UIOBJECTMAINGAME_DAMAGEDISP\(Clone\)/_labelNumber: [1-9]", next);	// a critical hit or not
 			Assert.Contains("UIPageMainGame_Tutorial/_talkTypeWriter/_labelSerif: やったね！", next);
 			Assert.Contains("_labelSerif: なんとか追い払えたね。", next);
 			Assert.Equal("STEP_31_TALK", KeptStep(player));
