@@ -61,6 +61,11 @@ public static class Player
 		PlayerConsole.isCovered = IsCovered;
 		PlayerConsole.describeScreen = DescribeScreen;
 		BuildBootScene();
+		if (firstScreen != "RES_ID_UIScreenBoot")
+		{
+			// 起動画面を通らない時 (エディタでその画面のシーンから再生した時) は、保存されているデータベースを開く
+			SAResourceManager.Instance.StartCoroutine(SADataManager.OpenDB(false));
+		}
 		SAUISystemManager.setScreenChange(firstScreen);
 	}
 

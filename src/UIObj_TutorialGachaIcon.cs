@@ -14,10 +14,10 @@ public class UIObj_TutorialGachaIcon : SACustomBehaviour
     public void SetUp(string filePath , int rareRank)
     {
         string unitFilePath = AppManager.GetFilePathToResourceID(AppDef.RESOURCE_TYPE.UNIT_ICON, filePath, 0);
-        IsInit = false;
         SAResourceManager.SetSprite(unitFilePath,
                                          LoadEndWait,
                                          _mainIcnoImage);
+        IsInit = false;
         _rareStarImage.spriteName = "Common_UI_ico_rare_01_0" + (int)Mathf.Ceil(rareRank / 10);
     }
     private void LoadEndWait(string resID, System.Object obj)

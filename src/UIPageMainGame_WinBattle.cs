@@ -48,8 +48,8 @@ public class UIPageMainGame_WinBattle : UIPageAppBase
 		yield return 0; while( IsTouchEnable == false ){ yield return 0; }
 		
 		yield return new WaitForSeconds(1.0f);
-		if( MGManager.isTutorial )	MGManager.UI.SwapPage( "RES_ID_UIPAGEMAINGAME_STARTTUTORIALBATTLE", string.Empty, null, 2 );
-		else						MGManager.UI.SwapPage( "RES_ID_UIPAGEMAINGAME_STARTWAVEBATTLE", string.Empty, null, 2 );
+		if( MGManager.isTutorial )	MGManager.UI.PageOpen( "RES_ID_UIPAGEMAINGAME_STARTTUTORIALBATTLE", 2 );
+		else						MGManager.UI.PageOpen( "RES_ID_UIPAGEMAINGAME_STARTWAVEBATTLE", 2 );
 	}
 	
 	// Win

@@ -7,11 +7,6 @@ public class UIScreenDebug : SAUIScreenBase
 
     protected override void UIInit()
     {
-        // 起動画面を通らずに開かれた時 (このシーンから再生した時) は、保存されているデータベースを開く
-        if (!SADataManager.IsInit)
-        {
-            StartCoroutine(SADataManager.OpenDB(false));
-        }
         SetInitComplete();
 	}
 

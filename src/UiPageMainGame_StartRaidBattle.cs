@@ -104,7 +104,7 @@ public class UIPageMainGame_StartRaidBattle : UIPageMainGame_StartBattleBase
     	//Wave敵キャラを再度Worker構築（開始演出の為、出来なかったので）
 		MGManager.Wave.CreateEnemyWork();
         //メイン画面表示
-        OwnerScreenManager.SwapPage("RES_ID_UIPAGEMAINGAME_MAIN", string.Empty);
+        OwnerScreenManager.PageOpen("RES_ID_UIPAGEMAINGAME_MAIN");
     }
 
     //=========================

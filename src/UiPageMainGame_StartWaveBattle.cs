@@ -82,7 +82,7 @@ public class UIPageMainGame_StartWaveBattle : UIPageMainGame_StartBattleBase
                 yield return 0;
             }
         }
-        OwnerScreenManager.SwapPage("RES_ID_UIPAGEMAINGAME_MAIN", string.Empty);
+        OwnerScreenManager.PageOpen("RES_ID_UIPAGEMAINGAME_MAIN");
     }
 
     //=========================

@@ -49,7 +49,7 @@ public class BattleTests
 				+ EnemyMotions(24, "_animator#1") + "wait 3\nquit\n");
 			Assert.Contains("API: MAINGAME_START_QUEST", output);
 			Assert.Contains("PageOpen: RES_ID_UIPAGECOMMON_BATTLESTARTLWFMOVIE", output);
-			Assert.Contains("pages: UIPageMainGame_Main\n", output.Replace("\r", ""));
+			Assert.Contains("pages: UIPageMainGame_StartWaveBattle > UIPageMainGame_Main\n", output.Replace("\r", ""));
 			Assert.Contains("_objectRoot/RES_ID_MGUNITOBJECT(Clone): セレナ", output);	// the deck
 			Assert.Contains("_objectRoot/RES_ID_MGUNITSPRITEOBJECT(Clone): サンドゴブリン", output);	// the quest's enemy
 			Assert.Contains("UIObjectMainGame_CommandInput(Clone)/_labelPhantomName: 疾風の魂装衣", output);	// the fastest orders first
@@ -88,7 +88,7 @@ public class BattleTests
 				+ "click btAutoBattle\n" + Order("") + EnemyMotions(8, "_animator#1", "_animator#2") + "click btAutoBattleCancel\n"
 				+ EnemyMotions(12, "_animator#1", "_animator#2") + "show\nclick btMenu\nwait 1\nclick btEndBattle\nwait 1\nshow\nclick btYes\nwait 3\nquit\n");
 			var shows = output.Split(new[] { "screen: " }, StringSplitOptions.None).Skip(1).ToArray();	// what each show printed
-			Assert.Contains("pages: UIPageMainGame_Main > UIPageMainGame_PauseMenu", shows[0]);
+			Assert.Contains("pages: UIPageMainGame_StartWaveBattle > UIPageMainGame_Main > UIPageMainGame_PauseMenu", shows[0]);
 			Assert.Contains("UIPageMainGame_PauseMenu/_labelQuitButton: ギブアップ", shows[0]);
 			Assert.Contains("_labelNumber: 翠風の祈り", shows[1]);	// the shape change's skill
 			Assert.Contains("UIObjectMainGame_GaugePlayer(Clone)/_labelInfo: 1300/1300", shows[1]);	// 翠風の魂装衣's HP

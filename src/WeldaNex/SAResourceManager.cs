@@ -49,7 +49,28 @@ namespace WeldaNex
 			return SADataParser_ResourceID.Instance.ParseByKey(resID) != null;
 		}
 
+		/// <summary>
+		/// スプライトのアトラスを読み込んで設定する (アセットバンドルから読むので、コールバックは次のフレーム以降)
+		/// </summary>
 		public static void SetSprite(string resID, getObjectCallback callback, UISprite sprite, bool updateDimension = true)
+		{
+			if (Instance != null)
+			{
+				Instance.StartCoroutine(setSpriteNextFrame(resID, callback, sprite, updateDimension));
+			}
+			else
+			{
+				setSprite(resID, callback, sprite, updateDimension);
+			}
+		}
+
+		private static IEnumerator setSpriteNextFrame(string resID, getObjectCallback callback, UISprite sprite, bool updateDimension)
+		{
+			yield return null;
+			setSprite(resID, callback, sprite, updateDimension);
+		}
+
+		private static void setSprite(string resID, getObjectCallback callback, UISprite sprite, bool updateDimension)
 		{
 			GetObject(resID, typeof(GameObject), (id, result) => {	// アトラスはプレハブ (UIAtlas を持つ): コールバックにはそのプレハブを渡す
 				if (sprite != null)

@@ -91,11 +91,11 @@ namespace WeldaNex
 		}
 
 		/// <summary>
-		/// ページを開いて積む (faderID: 切り替えのフェーダー。スタンドインはフェードしない)
+		/// 今のページを入れ替える (faderID: 切り替えのフェーダー。スタンドインはフェードしない)
 		/// </summary>
 		public bool PageOpen(string resID, int faderID)
 		{
-			return PageOpen(resID, null, false);
+			return SwapPage(resID, string.Empty, null, faderID);
 		}
 
 		/// <summary>
