@@ -108,6 +108,5 @@ namespace UnityEngine
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 size { get; set; }
-		public Vector3 center { get; set; }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<Action> listeners = new List<Action>();
 		public void AddListener(Action call) { listeners.Add(call); }
-		public void RemoveListener(Action call) { listeners.Remove(call); }
 		public void Invoke() { foreach (var call in listeners.ToArray()) call(); }
 	}
 }

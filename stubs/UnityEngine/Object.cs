@@ -308,7 +308,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 		/// <summary>time 秒後に methodName を呼ぶ</summary>
 		public void Invoke(string methodName, float time) { Engine.StartCoroutine(this, InvokeAfter(methodName, time), null); }
 		IEnumerator InvokeAfter(string methodName, float time) { yield return new WaitForSeconds(time); Engine.Invoke(this, methodName, null); }

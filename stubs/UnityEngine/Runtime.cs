@@ -53,7 +53,6 @@ namespace UnityEngine
 		internal static void Reload() { prefs = null; }
 
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
 		public static void SetInt(string key, int value) { Prefs[key] = (long)value; }
 		public static void SetFloat(string key, float value) { Prefs[key] = (double)value; }
