@@ -7,13 +7,9 @@ using System.Collections.Generic;
 public class ImageChanger : ImageChangerMain
 {
 	private bool _isComplete = false;
-	private bool _isSuccess = false;
 
 	/// <summary>差し替えが終わった</summary>
 	public bool IsComplete { get { return _isComplete; } }
-
-	/// <summary>差し替えができた</summary>
-	public bool IsSuccess { get { return _isSuccess; } }
 
 	/// <summary>
 	/// 差し替えを始める
@@ -49,7 +45,6 @@ public class ImageChanger : ImageChangerMain
 		isLoading = false;
 		isLoaded = true;
 		isLoadError = !isSuccess;
-		_isSuccess = isSuccess;
 		_isComplete = true;
 	}
 }

@@ -33,7 +33,6 @@ public abstract class MGActionBase : AppCustomBehaviour
 	}
 
 	private RequestBase _maker;
-	private int _makerUniqID;
 	private bool _isComplete = false;
 
 	/// <summary>
@@ -42,17 +41,11 @@ public abstract class MGActionBase : AppCustomBehaviour
 	public bool IsComplete { get { return _isComplete; } }
 
 	/// <summary>
-	/// リクエストの処理番号
-	/// </summary>
-	public int MakerUniqID { get { return _makerUniqID; } }
-
-	/// <summary>
 	/// 作成元のリクエストを登録
 	/// </summary>
 	public void setMaker(RequestBase req, int uniqID)
 	{
 		_maker = req;
-		_makerUniqID = uniqID;
 	}
 
 	/// <summary>

@@ -29,9 +29,6 @@ public class MGCameraMover : AppCustomBehaviour
 	/// <summary>今の拡大率</summary>
 	public float Scale { get { return _scale; } }
 
-	/// <summary>ヒットストップ中</summary>
-	public bool IsHitStop { get { return _hitStopFrame > 0; } }
-
 	/// <summary>
 	/// カメラで動かす座標系を登録
 	/// </summary>
