@@ -114,7 +114,7 @@ public class UIPageMap_Main : UIPageMap_Base
 	IEnumerator setup()
 	{
 		SACB_GetObjectRequest("RES_ID_UIOBJ_MAPPOINT", typeof(GameObject));
-		SACB_GetObjectRequest("RES_ID_UIMAPCLOUDOBJECT", typeof(GameObject));
+		SACB_GetObjectRequest("RES_ID_UIMAP_CLOUDOBJECT", typeof(GameObject));
 		
 		UIPageOther_Manual.Status.GetLoadRequest("10013");
 		
@@ -144,7 +144,7 @@ public class UIPageMap_Main : UIPageMap_Base
     {
         yield return new WaitForSeconds(time);
 
-        var pref = SACB_GetLoadedPrefab<GameObject>("RES_ID_UIMAPCLOUDOBJECT");
+        var pref = SACB_GetLoadedPrefab<GameObject>("RES_ID_UIMAP_CLOUDOBJECT");
         SACustomBehaviour.CreateWork(pref, _pointRoot);
 
         float next = Random.Range(5f, 10f);

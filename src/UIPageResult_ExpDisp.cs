@@ -5,7 +5,7 @@ public class UIPageResult_ExpDisp : SAUIPageBase
 {
 	protected override void UIInit()
 	{
-		SAResourceManager.GetObject( "RES_ID_UIPageResult_ExpCell", loadCallback );
+		SAResourceManager.GetObject( "RES_ID_UIObjResult_ExpCell", loadCallback );
 	}
 
 	private void loadCallback( string resId, object newObject )
@@ -28,7 +28,7 @@ public class UIPageResult_ExpDisp : SAUIPageBase
 		switch( btn.name )
 		{
 		case "btMVP":
-			OwnerScreenManager.PageOpen( "RES_ID_UIPAGERESULT_CHEERLIST", GetSenderObject<UIScreenResult.Sender>() );
+			OwnerScreenManager.PageOpen( "RES_ID_UIPAGERESULT_MVPLIST", GetSenderObject<UIScreenResult.Sender>() );
 			break;
 		case "btNext":
 			OwnerScreenManager.PageOpen( "RES_ID_UIPageResult_NextButton" );
