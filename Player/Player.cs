@@ -27,6 +27,7 @@ public static class Player
 			serverUrl = server.Url;
 		}
 		Time.timeScale = float.Parse(Option(args, "--speed") ?? "1", System.Globalization.CultureInfo.InvariantCulture);
+		Time.maximumDeltaTime = FRAME_TIME / Time.timeScale;	// a frame counts one frame's time at most, however long it took
 		Start(serverUrl, Option(args, "--screen") ?? "RES_ID_UIScreenBoot");
 		PlayerConsole.Listen(System.Console.In);
 		var clock = Stopwatch.StartNew();
