@@ -135,7 +135,7 @@ public class API_maingame_getEventAreaInfo : ApiParserBase
     public class bossList
     {
         //ボス画像
-        public int FILE_PATH;
+        public string FILE_PATH;
 	}
     
 }
