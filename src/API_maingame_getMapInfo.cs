@@ -148,7 +148,7 @@ public class API_maingame_getMapInfo : ApiParserBase
     
     public class bossList
     {
-        public int FILE_PATH;
+        public string FILE_PATH;
 	}
     
 }
