@@ -89,7 +89,7 @@ public class AccountManager : MonoBehaviour {
 				case ("TUTORIAL_STEP"):		TutorialStep	= buf_val; break;
 				case ("USER_AGE"):			UserAge			= buf_val; break;
 				case ("USER_AGEDAY"):		UserAgeDay		= buf_val; break;
-				case ("IS_WATCHED"):		_isWatched = buf_val == "true" ? true : false; break;
+				case ("IS_WATCHED"):		isWatched = buf_val == "true" ? true : false; break;
 				case ("FIX_MESSAGE_JOIN_RAID") :	setFixMessage(AppDef.FIX_MESSAGE.JOIN_RAID, buf_val); break;
 				case ("FIX_MESSAGE_SHAPE_CHANGE") : setFixMessage(AppDef.FIX_MESSAGE.SHAPE_CHANGE, buf_val); break;
 				case ("FIX_MESSAGE_ESCAPE_BATTLE") : setFixMessage(AppDef.FIX_MESSAGE.ESCAPE_BATTLE, buf_val); break;

@@ -162,16 +162,19 @@ public class TitleTests
 		AccountManager.UserName = "ひきつぎ";
 		AccountManager.TutorialStep = "STEP_990_FINISHED";
 		AccountManager.QuestComboCnt = 7;
+		AccountManager.isWatched = true;
 		var context = AccountManager.GetUserContext();
 		Assert.DoesNotContain("STEP_990", context);
 
 		AccountManager.UserName = "x";
 		AccountManager.TutorialStep = "STEP_10_TALK1";
 		AccountManager.QuestComboCnt = 0;
+		AccountManager.isWatched = false;
 		Assert.True(AccountManager.SetUserContext(context));
 		Assert.Equal("ひきつぎ", AccountManager.UserName);
 		Assert.Equal("STEP_990_FINISHED", AccountManager.TutorialStep);
 		Assert.Equal(7, AccountManager.QuestComboCnt);
+		Assert.Equal("true", PlayerPrefs.GetString("IS_WATCHED"));	// the opening stays seen at the next start
 	}
 
 	/// <summary>サーバの答え: 何も無い header に書き換える値 ("名前:JSONの値") と result</summary>
