@@ -125,6 +125,7 @@ public class DRWwwBase : MonoBehaviour {
 	private void _setCache(Dictionary<string, string> cacheKeyInfo, object cacheValue)
 	{
 		string cacheKey = string.Empty;
+		if (cacheKeyInfo != null)
 		foreach (string cacheType in cacheKeyInfo.Keys){
 			cacheKey += "@" + cacheType + ":" + cacheKeyInfo[cacheType];
 		}
@@ -134,6 +135,7 @@ public class DRWwwBase : MonoBehaviour {
 	private bool _getCache(Dictionary<string, string> cacheKeyInfo, out object cacheValue)
 	{
 		string cacheKey = string.Empty;
+		if (cacheKeyInfo != null)
 		foreach (string cacheType in cacheKeyInfo.Keys){
 			cacheKey += "@" + cacheType + ":" + cacheKeyInfo[cacheType];
 		}
@@ -190,7 +192,7 @@ protected IEnumerator callApi2(string apiPath, WWWCallback callback, Dictionary<
 		if (head.newToken != null && head.newToken != string.Empty) {
 			apiToken = head.newToken;
 		}
-		if (apiPath == cacheTargetApi && isGetResponseFromServer) {
+		if (apiPath == cacheTargetApi && isGetResponseFromServer && head._errorCode == ERROR_CODE.NO_ERROR) {
 			_setCache(apiParam, www);
 		}else{
 			if (head._errorCode != ERROR_CODE.NO_ERROR) {
@@ -485,9 +487,13 @@ protected IEnumerator callApi2(string apiPath, WWWCallback callback, Dictionary<
 			MemoryStream msDecrypt = new MemoryStream(encryptedArray);
 			CryptoStream csEncrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
 			
-			csEncrypt.Read(plainBytes, 0, plainBytes.Length);
+			int total = 0;
+			int n;
+			while (total < plainBytes.Length && (n = csEncrypt.Read(plainBytes, total, plainBytes.Length - total)) > 0) {
+				total += n;
+			}
 			
-			return Encoding.UTF8.GetString(plainBytes);
+			return Encoding.UTF8.GetString(plainBytes, 0, total).TrimEnd('\0');
 		}
 	}
 }

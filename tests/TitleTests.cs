@@ -102,7 +102,7 @@ public class TitleTests
 	public void OnlyTheItemListIsCachedAndACallOutsideTheWhiteListOrAnErrorClearsTheCache()
 	{
 		using (var server = new StandIn("item/getList.json", Answer(), "user/login.json", Answer(), "user/GetUserInfo.json", Answer(),
-			"user/GetUserInfo@case=error.json", Answer("{}", "hasError:1")))
+			"user/GetUserInfo@case=error.json", Answer("{}", "hasError:1"), "item/getList@page=3.json", Answer("{}", "hasError:1")))
 		{
 			server.Call(DRWwwManager.API.USER_LOGIN);
 			server.Call(DRWwwManager.API.ITEM_GETLIST, "page", "1");
@@ -114,7 +114,9 @@ public class TitleTests
 			server.Call(DRWwwManager.API.ITEM_GETLIST, "page", "1");
 			server.Call(DRWwwManager.API.USER_LOGIN);
 			server.Call(DRWwwManager.API.ITEM_GETLIST, "page", "1");
-			Assert.Equal(new[] { "login", "getList", "getList", "GetUserInfo", "GetUserInfo", "getList", "login", "getList" }, server.Requests());
+			server.Call(DRWwwManager.API.ITEM_GETLIST, "page", "3");
+			server.Call(DRWwwManager.API.ITEM_GETLIST, "page", "3");	// an error is not kept
+			Assert.Equal(new[] { "login", "getList", "getList", "GetUserInfo", "GetUserInfo", "getList", "login", "getList", "getList", "getList" }, server.Requests());
 		}
 	}
 
