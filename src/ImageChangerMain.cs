@@ -156,7 +156,7 @@ public class ImageChangerMain : MonoBehaviour
 		}
 
 		// 指定した数のアバターが存在する場合は画像を合成する
-		if (0 < replaceAvatarJsonList.Count)
+		if (1 < replaceJsonData.Count)
 		{
 			float checkTime = Time.realtimeSinceStartup;
 			yield return StartCoroutine( imgCompositor.compositeImage( replaceJsonData ) );
@@ -177,7 +177,7 @@ public class ImageChangerMain : MonoBehaviour
 		}
 		// アバター合成の有無で適用するテクスチャを変更
 		Texture2D replaceImage;
-		if (0 < replaceAvatarImageList.Count)
+		if (1 < replaceJsonData.Count)
 		{
 			// テクスチャ合成あり
 			replaceImage = imgCompositor.compositTex;
@@ -195,7 +195,7 @@ public class ImageChangerMain : MonoBehaviour
 		
 		Dictionary<string, PartsData> replaceUvDataDic;
 		// UV情報の採用を設定する
-		if (0 < replaceAvatarImageList.Count)
+		if (1 < replaceJsonData.Count)
 		{
 			// アバター合成後のUV情報を参照する
 			replaceUvDataDic = imgCompositor.compositJsonUvDataDic;
@@ -268,6 +268,7 @@ public class ImageChangerMain : MonoBehaviour
 					
 					Rect originRect = new Rect( DataBodyCell.Rectangle.xMin, DataBodyCell.Rectangle.yMin, DataBodyCell.Rectangle.width, DataBodyCell.Rectangle.height );
 					bool find = false;
+					bool replaced = false;
 					Script_SpriteStudio_PartsRoot.PartsImage parts = this.ssRoot.ListImage[DataBodyCell.TextureNo];
 					for ( int j = 0; j < parts.CellArea.Length; j++) {
 						
@@ -285,10 +286,11 @@ public class ImageChangerMain : MonoBehaviour
 								continue;
 							}
 							replaceRect = pt.uv;
+							replaced = true;
 							break;
 						}
 					}
-					if( !find )
+					if( !replaced )
 					{ 
 						break;
 					}
