@@ -82,7 +82,6 @@ public class ImageChangerMain : MonoBehaviour
 			CoroutineTimeInit();
 			return true;
 		}
-		coroutineCheckTime	= deltaTime;
 		return false;
 	}
 	#endregion

@@ -34,7 +34,6 @@ public class ImageCompositor : MonoBehaviour
 			CoroutineTimeInit();
 			return true;
 		}
-		coroutineCheckTime = deltaTime;
 		return false;
 	}
 	#endregion
