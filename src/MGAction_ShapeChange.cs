@@ -57,6 +57,11 @@ public class MGAction_ShapeChange : MGActionBase
 			{
 				newGameObject = SACustomBehaviour.CreateWork(MGManager.Prefab.get<GameObject>("RES_ID_MGUNITSPRITEOBJECT"), MGManager.Wave.RootTrs, TrgPrm.FootPosition);
 			}
+
+			var work = newGameObject.GetComponent<MGUnitWork>();
+			work.setParam(TrgPrm, TrgPrm.FootPosition);
+			var motion = newGameObject.GetComponent<MGUnitMotionSprite>();
+			motion.setup(Req.PhantomInfo.FILE_PATH, 0);
 		}
 		else
 		{
