@@ -470,6 +470,7 @@ public class MGBattleInfo
                     MGChrParam prm = narrowList[UnityEngine.Random.Range(0, narrowList.Count)];
                     limitList.Add(prm);
                     targetList.Remove(prm);
+                    narrowList.Remove(prm);
                 }
                 while (targetList.Count != 0 && limitList.Count < count)
                 {
