@@ -37,6 +37,7 @@ public class MGBattleLog
             }else
             {
                 Reset();
+                if( ((int)log._element & (int)_matchList[0]) > 0) _matchLog.Add(log);
             }
             if (_matchList.Length == _matchLog.Count )
             {
