@@ -547,6 +547,7 @@ public class MGChrParam
 		{
 			if (_motion != null) _motion.CleanUp();
 			Object.Destroy(_work.gameObject);
+			_loopEffect.Clear();
 		}
 		_work = newGameObject.GetComponent<MGUnitWork>();
 		_motion = newGameObject.GetComponent<MGUnitMotionBase>();
