@@ -370,6 +370,8 @@ public class MGUnitMotionSS5 : MGUnitMotionBase
         foreach (TriggerCallback trigger in _atkCallbackList)
         {
             trigger(Data.Text);
+        }
+        {
 
             string[] triggers = Data.Text.Split('\n');
             foreach (string str in triggers)
