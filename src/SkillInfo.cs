@@ -240,7 +240,7 @@ public abstract class MGSkillInfoBase
 		//*******************************
 		//	属性被り
 		//*******************************
-		if (this.SKEffInfo.TARGET_ATTRIBUTE > 0)
+		if (this.SKEffInfo.TARGET_ATTRIBUTE != 0)
 		{
 			int elementValue = 0;
 			switch (this.SKEffInfo.TARGET_ATTRIBUTE)
@@ -309,6 +309,7 @@ public abstract class MGSkillInfoBase
 				MGChrParam pr = tmpRangeUpTargetList[UnityEngine.Random.Range(0, tmpRangeUpTargetList.Count)];
 				selectedTargetList.Add(pr);
 				list.Remove(pr);
+				tmpRangeUpTargetList.Remove(pr);
 			}
 
 			//残りも加える。
@@ -678,8 +679,8 @@ public class MGSkillInfo_SK0030 : MGSkillInfoBase
 	{
 		foreach( MGChrParam charaInfo in TargetList )
 		{
-			//対象が死亡していない場合のみ設定する
-			if( charaInfo.IsDead == false )
+			//対象が死亡している場合のみ設定する
+			if( charaInfo.IsDead == true )
 			{
 				//対象にスキル効果を設定
 				charaInfo.Skill.AddSkillEffect( Owner.UniqID, this.SKEffInfo );
