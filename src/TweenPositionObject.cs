@@ -46,9 +46,9 @@ public class TweenPositionObject : TweenObjectBase
     protected override void startEvent()
     {
         if (isLocal) {
-            tweenStartPosition = new Vector2(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y);
+            tweenStartPosition = new Vector2(target.localPosition.x, target.localPosition.y);
         } else {
-            tweenStartPosition = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
+            tweenStartPosition = new Vector2(target.position.x, target.position.y);
         }
     }
 
