@@ -68,6 +68,7 @@ public class UIObjCommon_CharaDetail : AppCustomBehaviour
 		_sprPhantom.sprite2D = SACB_GetLoadedPrefab<Sprite>(_strCharaImgResId);
 		_sprPhantom.gameObject.SetActive(true);
 		_objLoading.SetActive(false);
+		DisplayPage();
 		yield return 0;
 	}
 
