@@ -43,6 +43,10 @@ public class UIObjCommon_CharaDetail : AppCustomBehaviour
 			SACB_GetObjectRequest(_strCharaImgResId, typeof(Sprite));
 			StartCoroutine(LoadEndWait_CharaImg());
 		}
+		else
+		{
+			StartCoroutine(LoadEndWait_CharaImg());
+		}
 	}
 
 	private IEnumerator LoadEndWait()

@@ -77,7 +77,7 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 		}
 		else
 		{
-			startUnitFadeIn();
+			StartCoroutine(LoadEndWait_CharaImg());
 		}
 	}
 
