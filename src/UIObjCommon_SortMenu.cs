@@ -75,6 +75,7 @@ public class UIObjCommon_SortMenu : SACustomBehaviour
 
     public void SetListItem(SAUIContentManager manager, List<GameObject> listItem, UIScrollView scrollRoot, UIGrid gridRoot, int ownedNum = -1)
     {
+        _phantomFlag = false;
         _characterListItem = new List<UIObj_CharacterThumbnail>();
         foreach (GameObject item in listItem)
         {
