@@ -41,7 +41,7 @@ public class UIPageCharaEnhance_EXPBer : WeldaNex.SACustomBehaviour {
 
 		// Expバー計算
 		float getBerExpWidth = (berExpWidth / nextMaxEXP) * EXP_BER_WIDTH_MAX;
-		float getBerExpPlusWidth = (getExp / berExpPlusWidth) * (160 - getBerExpWidth);
+		float getBerExpPlusWidth = (getExp == 0) ? 0f : (getExp / berExpPlusWidth) * (160 - getBerExpWidth);
 
 		if (getBerExpPlusWidth > (176 - (int)getBerExpWidth))
 		{
