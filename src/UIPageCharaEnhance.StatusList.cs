@@ -299,7 +299,10 @@ public class UIPageCharaEnhance_StatusList : WeldaNex.SACustomBehaviour
 			_labelNextEXP.text = string.Empty;
 
 			_labelGetEXP[0].text = string.Empty;
-			_labelGetEXP[1].text = string.Empty;
+			if (_labelGetEXP.Count > 1)
+			{
+				_labelGetEXP[1].text = string.Empty;
+			}
 		}
 	}
 
