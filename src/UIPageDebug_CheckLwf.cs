@@ -227,6 +227,7 @@ public class UIPageDebug_CheckLwf : UIPageAppBase
         {
 
             string screenKey = string.Empty;
+            paramData = new Dictionary<string, string>();
 
 
             int cnt = 0;
