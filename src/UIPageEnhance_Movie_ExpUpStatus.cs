@@ -162,7 +162,7 @@ public class UIPageEnhance_Movie_ExpUpStatus : SACustomBehaviour
 		_labelName.text = charaEquipInfo.ITEM_NAME;
 
 		// レアアイコンの設定
-		SetCharaRareRank(charaInfo.RARE_RANK, charaInfo.IS_AROUSAL);
+		SetCharaRareRank(charaEquipInfo.RARE_RANK, charaInfo.IS_AROUSAL);
 
 		// 属性アイコン設定
 		_attributeIcon.spriteName = UIObjCommon_SetStatus.SetAttribute(charaEquipInfo.ATTRIBUTE_CODE);
@@ -224,7 +224,7 @@ public class UIPageEnhance_Movie_ExpUpStatus : SACustomBehaviour
 		_labelName.text = charaEquipInfo.ITEM_NAME.ToString();
 
 		// レアアイコンの設定
-		SetCharaRareRank(charaInfo.RARE_RANK, 1);
+		SetCharaRareRank(selectCharaInfo.RARE_RANK, 1);
 
 		// 属性アイコン設定
 		_attributeIcon.spriteName = UIObjCommon_SetStatus.SetAttribute(charaEquipInfo.ATTRIBUTE_CODE);
