@@ -469,10 +469,10 @@ public class UIPageGacha_Lineup : UIPageAppBase {
 			// NumCell番目を出す
 			if( cnt == num ){
 				obj.GetComponent<UICenterOnChild>().enabled = true;
-				this._pagerSprite[ cnt ].spriteName = ON_PAGER_SPRITE_NAME;
+				if( cnt < this._pagerSprite.Count ) this._pagerSprite[ cnt ].spriteName = ON_PAGER_SPRITE_NAME;
 			} else {
 				obj.GetComponent<UICenterOnChild>().enabled = false;
-				this._pagerSprite[ cnt ].spriteName = OFF_PAGER_SPRITE_NAME;
+				if( cnt < this._pagerSprite.Count ) this._pagerSprite[ cnt ].spriteName = OFF_PAGER_SPRITE_NAME;
 			}
 			
 			cnt ++;
