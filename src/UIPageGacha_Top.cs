@@ -413,6 +413,7 @@ public class UIPageGacha_Top : UIPageAppBase {
 	/// </summary>
 	private void SetGachaList() {
 		foreach( UIObjGacha_btTab tab in _tabObject ) {
+			tab.gameObject.transform.parent = null;
 			Destroy( tab.gameObject );
 		}
 		_tabObject.Clear();
