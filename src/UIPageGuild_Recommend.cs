@@ -112,7 +112,7 @@ public class UIPageGuild_Recommend : UIPageGuildBase
 			case DRWwwManager.API.GUILD_REQUEST:
 				requestResult = header.getResult<API_guild_request.result>();
 				//リクエストを送ったらギルドの加入確認
-				if (requestResult.ERR_CODE == 0 && requestResult.JOIN_SETTING > 0)
+				if (requestResult.ERR_CODE == 0 && requestResult.join > 0 && requestResult.JOIN_SETTING > 0)
 				{
 					//加入したギルドの専用チャットへ切り替え
 					ChatManager.Instance.ChannelChange(ChatManager.CHANNEL_TYPE.GUILD, _selectObject.GuildId.ToString());

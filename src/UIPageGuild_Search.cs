@@ -98,7 +98,7 @@ public class UIPageGuild_Search : UIPageGuildBase
 			case DRWwwManager.API.GUILD_REQUEST:
 				requestResult = header.getResult<API_guild_request.result>();
 				//自動承認のギルドならそのまま加入
-				if (requestResult.ERR_CODE == 0 && requestResult.JOIN_SETTING > 0)
+				if (requestResult.ERR_CODE == 0 && requestResult.join > 0 && requestResult.JOIN_SETTING > 0)
 				{
 					//加入したギルドの専用チャットへ切り替え
 					ChatManager.Instance.ChannelChange(ChatManager.CHANNEL_TYPE.GUILD, _selectObject.GuildId.ToString());
@@ -195,6 +195,7 @@ public class UIPageGuild_Search : UIPageGuildBase
 		switch (btn.name)
 		{
 			case "btn_enter":	//検索
+				_searchWord = _input.value;
 				search();
 				break;
 			case "btn_searchPage":	//ギルト検索
