@@ -71,6 +71,10 @@ public class UIPageMainGame_WinBattle : UIPageAppBase
 			Dictionary<string,string> apiParam = MGManager.Network.getSendAPIParam();
 			AppPageBaseCallWebAPI( DRWwwManager.API.MAINGAME_UPDATE_QUEST, apiParam );
 		}
+		else
+		{
+			_sendResultComplete = true;
+		}
 		
 		while( _sendResultComplete == false ){ yield return 0; }
 		while( IsTouchEnable == false ){ yield return 0; }
