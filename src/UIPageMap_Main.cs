@@ -236,7 +236,7 @@ public class UIPageMap_Main : UIPageMap_Base
 		if (ptn) {
 			if (ptn.AreaDict.AREA_TYPE == ((int)AREA_TYPE.CRYSTAL)) {
 				var relationAreaData = ptn.RelationAreaData;
-				var relationAreaDict = relationAreaData.AreaDict;
+				var relationAreaDict = relationAreaData != null ? relationAreaData.AreaDict : null;
 				var isLock = !(relationAreaDict == null || 0 != relationAreaDict.IS_CLEAR);
 				if (isLock) {
 					var relationAreaInfo = relationAreaData.AreaInfo;
@@ -570,6 +570,9 @@ public class UIPageMap_Main : UIPageMap_Base
 				objPoint.GetComponent<UIObjMap_RoadPoint>().SetData(i, i == lastIndex ? finishAction : null);
 				_objWayList.Add(objPoint);
 			}
+		}
+		if(isDemo && lastIndex < 2){
+			finishAction();
 		}
 		return divNum;
 	}
