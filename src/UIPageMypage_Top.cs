@@ -635,7 +635,7 @@ internal class UIPageMypage_Top : UIPageAppBase {
                 break;
             case "bt_CharaChangeRight":
                 if (_chStandbyFlg) {
-                    chSetTween(_currentCharacter, TWEEN_TYPE.LEFT_END);
+                    chSetTween(_currentCharacter, TWEEN_TYPE.RIGHTT_END);
                 }
                 break;
             //バナー

@@ -33,7 +33,7 @@ public class MypageTests
 		{
 			SignIn(player);
 			var output = player.Run(ToMyPage + "show\nclick\nwait 1\nclick\nwait 1\nclick\nwait 2\nshow\nclick btBack\nwait 2\nshow\nclick backBtn\nwait 1\n"
-				+ "click bt_NowRelief\nwait 2\nshow\nclick btBack\nwait 1\nclick bt_Profile\nwait 2\nshow\nquit\n");
+				+ "click bt_CharaChangeRight\nwait 2\nclick bt_NowRelief\nwait 2\nshow\nclick btBack\nwait 1\nclick bt_Profile\nwait 2\nshow\nquit\n");
 			Assert.Contains("UIPageMypage_Top/_labelUserName: アルケミスト", output);
 			Assert.Contains("UIPageMypage_Top/_labelAp: 42/60", output);
 			Assert.Contains("UIPageLoginBonus/_comment: ログインボーナス3日目♪", output);
@@ -44,6 +44,7 @@ public class MypageTests
 			Assert.Contains("API: MAINGAME_GET_REQUEST", output);
 			Assert.Contains("UIMypageObj_ReliefListCell(Clone)/_nameLabel: ハルカ", output);
 			Assert.Contains("UIPagePlayerStatus/_idLabel: 100001", output);
+			Assert.Contains("\"CURRENT_CHARA_NUMBER\":1", File.ReadAllText(PrefsFile(player)));	// the right button brings the next of the four
 		}
 	}
 
