@@ -570,25 +570,25 @@ public class UIPagePresent_Top : UIPageAppBase
 		// ページを早送りする
 		case "btArrowRight":
 			_pagerScript.MoveNextPage();
-			_LoadPresentInfo();
+			if (_nawTab == TAB_LIST.MVP) _LoadMvpInfo(); else _LoadPresentInfo();
 			break;
 
 		// 最後のページに移動する
 		case "btArrowAllRight":
 			_pagerScript.SetPage(_pagerScript.GetTotalPage());
-			_LoadPresentInfo();
+			if (_nawTab == TAB_LIST.MVP) _LoadMvpInfo(); else _LoadPresentInfo();
 			break;
 
 		// ページを前に戻す
 		case "btArrowLeft":
 			_pagerScript.MovePrevPage();
-			_LoadPresentInfo();
+			if (_nawTab == TAB_LIST.MVP) _LoadMvpInfo(); else _LoadPresentInfo();
 			break;
 
 		// 最初のページに移動する
 		case "btArrowAllLeft":
 			_pagerScript.SetPage(1);
-			_LoadPresentInfo();
+			if (_nawTab == TAB_LIST.MVP) _LoadMvpInfo(); else _LoadPresentInfo();
 			break;
 
 		// 一括で受け取る

@@ -90,8 +90,9 @@ public class ResultTests
 		{
 			SignIn(player, "100001");
 			var output = player.Run("wait 7\nclick btTitle\nwait 2\nsend _objTransitionBoard moveToNext\nwait 3\nclick\nwait 1\nclick\nwait 1\nclick\nwait 2\nclick btBack\nwait 2\nclick backBtn\nwait 1\n"
-				+ "click bt_Present\nwait 2\nclick btMvpMedalList\nwait 2\nclick btReceive\nwait 2\nclick btButton_bunch\nwait 1\nclick btYes\nwait 2\nshow\nquit\n");
+				+ "click bt_Present\nwait 2\nclick btMvpMedalList\nwait 2\nclick btArrowAllLeft\nwait 2\nclick btReceive\nwait 2\nclick btButton_bunch\nwait 1\nclick btYes\nwait 2\nshow\nquit\n");
 			Assert.Contains("UIPagePresent_Top/_presentNumLabel: MVP褒賞件数2件", output);
+			Assert.Single(Regex.Matches(output, "API: PRESENT_GETLIST"));	// an arrow on the MVP tab pages the MVP presents
 			Assert.Contains("UIObjPresent_ItemCell(Clone)/_labelMessage: MVP褒賞", output);
 			Assert.Equal(2, Regex.Matches(output, "API: MVP_RECEIVEPRESENT").Count);	// one, then all
 			Assert.Contains("pages: UIPagePresent_Top > UIPagePresent_Result", output);
