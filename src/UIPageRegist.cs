@@ -118,6 +118,7 @@ public class UIPageRegist : UIPageAppBase
                     if (resuldData.USER_ID <= 0 || resuldData.PASSWORD == string.Empty)
                     {
                         UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, "エラー", "ユーザー登録エラーが発生しました。\nしばらく待ってからリトライしてください。", false);
+                        SetUIActive(true);
                         return;
                     }
                     AccountManager.UserName = setUserNameWord;
