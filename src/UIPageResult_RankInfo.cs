@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using static MaingameConstants;
 using WeldaNex;
 
@@ -141,20 +142,20 @@ public class UIPageResult_RankInfo : UIPageAppBase
         {
             new float[]
             {
-            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_d),
-            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_c),
-            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_b),
-            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_a),
-            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_s),
+            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_d, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_c, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_b, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_a, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_exp_bonus_ratio_s, CultureInfo.InvariantCulture),
             },
 
             new float[]
             {
-            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_d),
-            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_c),
-            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_b),
-            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_a),
-            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_s),
+            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_d, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_c, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_b, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_a, CultureInfo.InvariantCulture),
+            float.Parse(_rewardAPIResult.questEstimate.base_vm_bonus_ratio_s, CultureInfo.InvariantCulture),
             }
         };
 
