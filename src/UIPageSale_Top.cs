@@ -96,8 +96,11 @@ public class UIPageSale_Top : UIPageAppBase
 
 	public void LoadData(Dictionary<string, string> param = null)
 	{
-		param = new Dictionary<string, string>();
-		param.Add("item_category_div", "" + 1);
+		if (param == null)
+		{
+			param = new Dictionary<string, string>();
+			param.Add("item_category_div", "" + 1);
+		}
 		AppPageBaseCallWebAPI(DRWwwManager.API.ITEM_GETLIST, param);
 
 		_dialogHideFlag = true;
@@ -130,6 +133,7 @@ public class UIPageSale_Top : UIPageAppBase
 				pCell.gameObject.transform.parent = null;
 				Destroy(pCell.gameObject);
 			}
+			_cellObjects.Clear();
 		}
 
 		_itemAPIResult = header.getResult<API_item_getList.result>();
