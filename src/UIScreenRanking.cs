@@ -28,7 +28,7 @@ public class UIScreenRanking : UIScreenAppBase
             {"limit", "50"}
         };
 
-        DRWwwManager.Instance.callWebAPI2(DRWwwManager.API.RANKING_INFO, APICallbackFunc, null);
+        DRWwwManager.Instance.callWebAPI2(DRWwwManager.API.RANKING_INFO, APICallbackFunc, parameters);
 
         // 初期化終了
         base.StartCoroutine(LoadEndWait());
