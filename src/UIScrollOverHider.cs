@@ -87,14 +87,14 @@ public class UIScrollOverHider : SACustomBehaviour
 			float viewCenter = scrollItems.panel.baseClipRegion.y + scrollItems.panel.clipOffset.y;
 			float viewTop = viewCenter + viewSize.y * 0.5f + scrollItems.margin;
 			float viewBottom = viewCenter - viewSize.y * 0.5f - scrollItems.margin;
-			float panelY = scrollItems.panel.transform.position.y;
+			Transform panelTrans = scrollItems.panel.transform;
 			foreach (GameObject item in scrollItems.items)
 			{
 				if (item == null)
 				{
 					continue;
 				}
-				float y = item.transform.position.y - panelY;
+				float y = panelTrans.InverseTransformPoint(item.transform.position).y;
 				bool isVisible = (y <= viewTop && y >= viewBottom);
 				if (item.activeSelf != isVisible)
 				{

@@ -53,7 +53,7 @@ namespace UnityEngine
 			var local = localPosition + Vector3.Scale(localScale, p);
 			return parentValue == null ? local : parentValue.TransformPoint(local);
 		}
-		Vector3 InverseTransformPoint(Vector3 p)
+		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = (parentValue == null ? p : parentValue.InverseTransformPoint(p)) - localPosition;
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
