@@ -108,50 +108,50 @@ public class MGAction_SkillExecute : MGActionBase
 	}
 	public void SkillDecode()
 	{
-		foreach (API_maingame_startQuest.skillEffectInfo current in this.Req.SKInfo.skillEffectList)
+		foreach (API_maingame_startQuest.skillEffectInfo skEffInfo in this.Req.SKInfo.skillEffectList)
 		{
-			MGSkillExecuteInfo mGSkillExecuteInfo = new MGSkillExecuteInfo();
-			if (mGSkillExecuteInfo.Setup(this.TrgPrm, this.Req.SKInfo, current))
+			MGSkillExecuteInfo executeInfo = new MGSkillExecuteInfo();
+			if (executeInfo.Setup(this.TrgPrm, this.Req.SKInfo, skEffInfo))
 			{
-				this._skInfoBaseList.Add(mGSkillExecuteInfo);
+				this._skInfoBaseList.Add(executeInfo);
 			}
 		}
 		this.TrgPrm.LoopEffectDestroy("EF5001");
-		bool flag = false;
-		foreach (MGSkillExecuteInfo current2 in this._skInfoBaseList)
+		bool hasSingleAttack = false;
+		foreach (MGSkillExecuteInfo skInfo in this._skInfoBaseList)
 		{
-			if (!current2.IsAttackSkill)
+			if (!skInfo.IsAttackSkill)
 			{
 				this._isOtherSkillHave = true;
 			}
 			else
 			{
 				this._isAttackSkillHave = true;
-				foreach (MGChrParam current3 in current2.TargetList)
+				foreach (MGChrParam target in skInfo.TargetList)
 				{
-					if (!this._atkTgtPrmList.Contains(current3))
+					if (!this._atkTgtPrmList.Contains(target))
 					{
-						this._atkTgtPrmList.Add(current3);
+						this._atkTgtPrmList.Add(target);
 					}
 				}
-				if (current2.SKEffInfo.SKILL_EFFECT_DIV == 1)
+				if (skInfo.SKEffInfo.SKILL_EFFECT_DIV == (int)MGDef.SKILL_EFFECT_DIV.ATTACK_1)
 				{
-					flag = true;
+					hasSingleAttack = true;
 				}
 			}
 		}
-		foreach (MGSkillExecuteInfo current4 in this._skInfoBaseList)
+		foreach (MGSkillExecuteInfo skInfo in this._skInfoBaseList)
 		{
-			if (current4.IsTargetFollowAttack)
+			if (skInfo.IsTargetFollowAttack)
 			{
-				current4.SetTargetFromList(this._atkTgtPrmList);
+				skInfo.SetTargetFromList(this._atkTgtPrmList);
 			}
 		}
 		if (this.TrgPrm.IsEnemy)
 		{
 			this._isMove = false;
 		}
-		else if (flag)
+		else if (hasSingleAttack)
 		{
 			this._isMove = MGDef.WeaponInfo.IsMoveAttack(this.TrgPrm.Master.WEAPON);
 		}
@@ -173,7 +173,7 @@ public class MGAction_SkillExecute : MGActionBase
 			{
 				yield return 0;
 			}
-			if (this._atkTgtPrmList.Count > 1 || this.Req.SKInfo.SKILL_DIV != 1)
+			if (this._atkTgtPrmList.Count > 1 || this.Req.SKInfo.SKILL_DIV != (int)MGDef.SKILL_MASTER_DIV.SPECIAL)
 			{
 				MGManager.Camera.setTarget(new UnityEngine.Vector3(50f, 0f, 0f), 1f, 0.2f);
 			}
@@ -220,29 +220,28 @@ public class MGAction_SkillExecute : MGActionBase
 	{
 		MGChrParam attacker = atkInfo.Attacker;
 		API_maingame_startQuest.skillEffectInfo sKEffInfo = atkInfo.SKEffInfo;
-		bool flag = MGSkill.IsSkillHave(attacker, new MGDef.SKILL_EFFECT_DIV[]
+		bool isCriticalAbsolute = MGSkill.IsSkillHave(attacker, new MGDef.SKILL_EFFECT_DIV[]
 		{
 			MGDef.SKILL_EFFECT_DIV.CRITICAL_ABSOLUTE
 		});
 		SkillAffectedParam skillAffectedParam = MGSkill.getSkillAffectedParam(attacker, null);
-		bool flag2 = this.Req.SKInfo.SKILL_DIV == 1;
-		float num = (float)attacker.AtkBase;
-		num = (float)attacker.AtkBase * (float)sKEffInfo.ATK_PCT * 0.01f;
-		num += (float)attacker.DefBase * (float)sKEffInfo.DEF_PCT * 0.01f;
-		num += (float)attacker.SpdBase * (float)sKEffInfo.SPD_PCT * 0.01f;
-		num += (float)attacker.MaxHp * (float)sKEffInfo.HP_PCT * 0.01f;
-		num += num * (float)skillAffectedParam.ATK_PCT * 0.01f;
-		int num2 = attacker.CriticalPactBase + skillAffectedParam.CRIT_PCT;
-		int num3 = (sKEffInfo.OPT_1 > 0) ? sKEffInfo.OPT_1 : 1;
+		bool isSpecial = this.Req.SKInfo.SKILL_DIV == (int)MGDef.SKILL_MASTER_DIV.SPECIAL;
+		float attackPower = (float)attacker.AtkBase * (float)sKEffInfo.ATK_PCT * 0.01f;
+		attackPower += (float)attacker.DefBase * (float)sKEffInfo.DEF_PCT * 0.01f;
+		attackPower += (float)attacker.SpdBase * (float)sKEffInfo.SPD_PCT * 0.01f;
+		attackPower += (float)attacker.MaxHp * (float)sKEffInfo.HP_PCT * 0.01f;
+		attackPower += attackPower * (float)skillAffectedParam.ATK_PCT * 0.01f;
+		int criticalPct = attacker.CriticalPactBase + skillAffectedParam.CRIT_PCT;
+		int hitCount = (sKEffInfo.OPT_1 > 0) ? sKEffInfo.OPT_1 : 1;
 		int count = MGManager.Combo.GetCount;
-		bool flag3 = false;
-		bool flag4 = false;
-		bool flag5 = false;
-		bool flag6 = false;
-		bool flag7 = false;
-		for (int i = 0; i < num3; i++)
+		bool isAnyHit = false;
+		bool isCritical = false;
+		bool isCancel = false;
+		bool isLifeSteal = false;
+		bool isHitStop = false;
+		for (int i = 0; i < hitCount; i++)
 		{
-			bool flag8 = false;
+			bool isHit = false;
 			foreach (MGChrParam current in atkInfo.TargetList)
 			{
 				if (MGSkill.getInvisible(current) != null)
@@ -252,63 +251,62 @@ public class MGAction_SkillExecute : MGActionBase
 				}
 				else
 				{
-					SkillAffectedParam skillAffectedParam2 = MGSkill.getSkillAffectedParam(current, attacker);
-					float num4 = (float)current.DefBase;
-					num4 = Math.Max(1f, num4 + (float)((float)num4 * (float)skillAffectedParam2.DEF_PCT * 0.01f));
-					bool flag9 = false;
-					if (flag)
+					SkillAffectedParam targetAffectedParam = MGSkill.getSkillAffectedParam(current, attacker);
+					float defense = (float)current.DefBase;
+					defense = Math.Max(1f, defense + defense * (float)targetAffectedParam.DEF_PCT * 0.01f);
+					bool isCriticalHit = false;
+					if (isCriticalAbsolute)
 					{
-						flag9 = true;
+						isCriticalHit = true;
 					}
 					else
 					{
-						int num5 = num2 + skillAffectedParam2.SUFFER_CRI_PCT;
-						if (num5 > UnityEngine.Random.Range(0, 100))
+						int criticalRate = criticalPct + targetAffectedParam.SUFFER_CRI_PCT;
+						if (criticalRate > UnityEngine.Random.Range(0, 100))
 						{
-							flag9 = true;
+							isCriticalHit = true;
 						}
 					}
                     
-					float num6 = 1f - (float)skillAffectedParam2.DMG_PCT * 0.01f;
-					if (flag9)
+					float damageRate = 1f - (float)targetAffectedParam.DMG_PCT * 0.01f;
+					if (isCriticalHit)
 					{
-						num6 += (float)attacker.CriticalDamageBase * 0.01f;
+						damageRate += (float)attacker.CriticalDamageBase * 0.01f;
 					}
-					float num7 = num;
 					if (!this.TrgPrm.IsEnemy)
 					{
-						num6 *= MGComboManager.GetComboRate(count);
+						damageRate *= MGComboManager.GetComboRate(count);
 					}
-					num7 = num * ((float)attacker.AtkBase / ((float)attacker.AtkBase + num4 * 5f)) * num6;
-					num7 = UnityEngine.Mathf.Max(1f, num7);
-					int num8 = (int)num7;
-					num7 = (float)current.Skill.AffectShieldSkill(num8);
-					if (num7 < (float)num8)
+					float damage = attackPower * ((float)attacker.AtkBase / ((float)attacker.AtkBase + defense * 5f)) * damageRate;
+					damage = UnityEngine.Mathf.Max(1f, damage);
+					int damageBeforeShield = (int)damage;
+					damage = (float)current.Skill.AffectShieldSkill(damageBeforeShield);
+					if (damage < (float)damageBeforeShield)
 					{
-						if (num7 <= 0f)
+						if (damage <= 0f)
 						{
 							//ガッツ！
 							current.SetEffect("RES_ID_EF4009", true);
 						}
 					}
-					if (num7 > 0f)
+					if (damage > 0f)
 					{
-						flag8 = true;
-						flag3 = true;
+						isHit = true;
+						isAnyHit = true;
 						API_maingame_startQuest.skillEffectInfo poison = MGSkill.getPoison(current);
 						if (poison != null)
 						{
-							num7 += (float)((int)UnityEngine.Mathf.Ceil(num7 * (float)poison.ATK_PCT * 0.01f));
+							damage += (int)UnityEngine.Mathf.Ceil(damage * (float)poison.ATK_PCT * 0.01f);
 						}
-						int num9 = (int)num7;
-						MGManager.Battle.SetDamage(current, num9);
+						int hitDamage = (int)damage;
+						MGManager.Battle.SetDamage(current, hitDamage);
 						current.Skill.EraceCheckDamageDeal();
-						if (flag9)
+						if (isCriticalHit)
 						{
 							//クリティカル！
 							UnityEngine.Vector3 pos = current.CenterPosition + this.CRITICAL_EFFECT_SHIFT_POS;
 							attacker.Work.StartCoroutine(this.createCriticalEffect(i, pos));
-							flag4 = true;
+							isCritical = true;
 						}
 						if (MGManager.SoulBurst.IsActive && !this.TrgPrm.IsEnemy)
 						{
@@ -322,9 +320,9 @@ public class MGAction_SkillExecute : MGActionBase
 						{
 							current.SetEffect(base.SACB_GetLoadedPrefab<UnityEngine.GameObject>(this._strRare6FBEffect), this._strRare6FBEffect, true);
 						}
-						if (skillAffectedParam2.WEAK_TYPE != MGDef.WEAK_TYPE.NONE)
+						if (targetAffectedParam.WEAK_TYPE != MGDef.WEAK_TYPE.NONE)
 						{
-							string path = (skillAffectedParam2.WEAK_TYPE != MGDef.WEAK_TYPE.STRONG) ? "RES_ID_UIOBJECTMAINGAME_ELEMENTWEAK" : "RES_ID_UIOBJECTMAINGAME_ELEMENTREGIST";
+							string path = (targetAffectedParam.WEAK_TYPE != MGDef.WEAK_TYPE.STRONG) ? "RES_ID_UIOBJECTMAINGAME_ELEMENTWEAK" : "RES_ID_UIOBJECTMAINGAME_ELEMENTREGIST";
 							WeldaNex.SACustomBehaviour.CreateWork(MGManager.Prefab.get<UnityEngine.GameObject>(path), MGManager.UITransform, current.CenterPosition + this.ELEMENT_EFFECT_SHIFT_POS);
 						}
 						if (current.Order.Cancel(this.Req.IsLogAction(attacker)))
@@ -332,7 +330,7 @@ public class MGAction_SkillExecute : MGActionBase
 							current.LoopEffectDestroy("EF5001");
 							//チャージキャンセル！
 							WeldaNex.SACustomBehaviour.CreateWork(MGManager.Prefab.get<UnityEngine.GameObject>("RES_ID_UIOBJECTMAINGAME_CANCELACTION"), MGManager.UITransform, current.CenterPosition + this.CANCEL_EFFECT_SHIFT_POS);
-							flag5 = true;
+							isCancel = true;
 							if (!current.IsDead)
 							{
 								MGManager.Timeline.setCancel(current);
@@ -342,26 +340,26 @@ public class MGAction_SkillExecute : MGActionBase
 								MGManager.Battle.addCancelAttackCnt(1);
 							}
 						}
-						int num10 = 10;
-						int num11 = 1;
-						while (num9 >= num10)
+						int digitLimit = 10;
+						int digitCount = 1;
+						while (hitDamage >= digitLimit)
 						{
-							num10 *= 10;
-							num11++;
+							digitLimit *= 10;
+							digitCount++;
 						}
-						float num12 = flag2 ? 50f : 32f;
-						float num13 = 300f - (float)num11 * num12 / 2f;
+						float digitWidth = isSpecial ? 50f : 32f;
+						float limitX = DISP_DAMAGE_LIMIT_X - (float)digitCount * digitWidth / 2f;
 						float x = current.FootPosition.x;
-						float num14 = 0f;
-						if (x > num13)
+						float shiftX = 0f;
+						if (x > limitX)
 						{
-							num14 = num13 - x;
+							shiftX = limitX - x;
 						}
-						else if (x < -num13)
+						else if (x < -limitX)
 						{
-							num14 = -num13 - x;
+							shiftX = -limitX - x;
 						}
-						attacker.Work.StartCoroutine(this.createDamageNumber(num9, flag2, i, current.FootPosition + new UnityEngine.Vector3(num14, 0f, 0f)));
+						attacker.Work.StartCoroutine(this.createDamageNumber(hitDamage, isSpecial, i, current.FootPosition + new UnityEngine.Vector3(shiftX, 0f, 0f)));
 						if (current.IsDead)
 						{
 							//死んだ。。
@@ -372,14 +370,14 @@ public class MGAction_SkillExecute : MGActionBase
 						{
 							current.Motion.Request(MGDef.UNIT_MOTION.DAMAGE);
 						}
-						if (this.RecoverLifeSteal((int)num7, flag9, current.IsDead))
+						if (this.RecoverLifeSteal((int)damage, isCriticalHit, current.IsDead))
 						{
-							flag6 = true;
+							isLifeSteal = true;
 						}
 					}
 				}
 			}
-			if (flag8)
+			if (isHit)
 			{
 				if (!this.Req.Owner.IsEnemy)
 				{
@@ -394,7 +392,7 @@ public class MGAction_SkillExecute : MGActionBase
 				}
 			}
 		}
-		if (flag6)
+		if (isLifeSteal)
 		{
 			attacker.SetEffect("RES_ID_EF4002G", true);
 		}
@@ -419,24 +417,24 @@ public class MGAction_SkillExecute : MGActionBase
 				current.addSpGauge(10);
 			}
 		}
-		if (flag3)
+		if (isAnyHit)
 		{
-			if (flag4)
+			if (isCritical)
 			{
                 //クリティカルヒットの音を鳴らす
 				WeldaNex.SAAudioManager.Play("RES_ID_SE_1074", false, 2f);
 			}
-			if (flag5)
+			if (isCancel)
 			{
 				//チャージキャンセルの音
 				WeldaNex.SAAudioManager.Play("RES_ID_SE_0031", false, 2f);
-				if (this.Req.SKInfo.SKILL_DIV == 1)
+				if (this.Req.SKInfo.SKILL_DIV == (int)MGDef.SKILL_MASTER_DIV.SPECIAL)
 				{
 					MGManager.Camera.setHitStop(10, 0.01f);
 				}
 				MGManager.Camera.setShake(0.2f, 10);
 			}
-			if (!flag4)
+			if (!isCritical)
 			{
 				//攻撃音
 				if (attacker.Master != null)
@@ -449,15 +447,15 @@ public class MGAction_SkillExecute : MGActionBase
 				}
 			}
 		}
-		if (this.Req.SKInfo.SKILL_DIV != 1)
+		if (this.Req.SKInfo.SKILL_DIV != (int)MGDef.SKILL_MASTER_DIV.SPECIAL)
 		{
 			this.Req.Owner.addSpGauge(30);
 		}
 		else
 		{
-			flag7 = true;
+			isHitStop = true;
 		}
-		if (flag7)
+		if (isHitStop)
 		{
 			MGManager.Camera.setHitStop(10, 0.01f);
 		}
@@ -480,9 +478,9 @@ public class MGAction_SkillExecute : MGActionBase
 		}
 		MGBattleInfo battle = MGManager.Battle;
 		List<MGChrParam> allParam = battle.AllParam;
-		foreach (MGChrParam current2 in allParam)
+		foreach (MGChrParam prm in allParam)
 		{
-			current2.SkillWardEffectExecute();
+			prm.SkillWardEffectExecute();
 		}
 		yield break;
 	}
@@ -527,15 +525,15 @@ public class MGAction_SkillExecute : MGActionBase
 	private string getRare6FBEffectResId(MGChrParam param)
 	{
 		string result = string.Empty;
-		int num = UnityEngine.Mathf.FloorToInt((float)(int.Parse(param.Master.RARE_RANK) / 10));
-		if (num == 6)
+		int rareStar = UnityEngine.Mathf.FloorToInt((float)(int.Parse(param.Master.RARE_RANK) / 10));
+		if (rareStar == 6)
 		{
-			int num2 = int.Parse(param.Master.FILE_PATH.Substring(4, 1));
-			if (!MGPrefabManager.RARE_RANK_6_FB_EFFECT.ContainsKey(num2))
+			int effectNo = int.Parse(param.Master.FILE_PATH.Substring(4, 1));
+			if (!MGPrefabManager.RARE_RANK_6_FB_EFFECT.ContainsKey(effectNo))
 			{
-				num2 = 1;
+				effectNo = 1;
 			}
-			result = MGPrefabManager.RARE_RANK_6_FB_EFFECT[num2] + param.Element;
+			result = MGPrefabManager.RARE_RANK_6_FB_EFFECT[effectNo] + param.Element;
 		}
 		return result;
 	}
