@@ -35,10 +35,10 @@ public class UIObjCommon_CharaDetail : AppCustomBehaviour
 	public void SetData(API_item_getList.charaInfo charaInfo)
 	{
 		_charaInfo = charaInfo;
-		string text = "RES_ID_" + _charaInfo.FILE_PATH + "_FULL";
-		if (!_strCharaImgResId.Equals(text))
+		string charaImgResId = "RES_ID_" + _charaInfo.FILE_PATH + "_FULL";
+		if (!_strCharaImgResId.Equals(charaImgResId))
 		{
-			_strCharaImgResId = text;
+			_strCharaImgResId = charaImgResId;
 			_sprPhantom.gameObject.SetActive(false);
 			SACB_GetObjectRequest(_strCharaImgResId, typeof(Sprite));
 			StartCoroutine(LoadEndWait_CharaImg());
@@ -92,8 +92,8 @@ public class UIObjCommon_CharaDetail : AppCustomBehaviour
 
 	public void bt_SwitchClicked()
 	{
-		bool flag = !_objInfoDetailRoot.activeSelf;
-		_objInfoDetailRoot.SetActive(flag);
-		_objPhantomInfoFrameRoot.SetActive(flag);
+		bool isShow = !_objInfoDetailRoot.activeSelf;
+		_objInfoDetailRoot.SetActive(isShow);
+		_objPhantomInfoFrameRoot.SetActive(isShow);
 	}
 }

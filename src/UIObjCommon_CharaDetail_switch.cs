@@ -67,10 +67,10 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 	public void SetData(API_item_getList.charaInfo charaInfo)
 	{
 		_charaInfo = charaInfo;
-		string text = "RES_ID_" + _charaInfo.FILE_PATH + "_FULL";
-		if (!_strCharaImgResId.Equals(text))
+		string charaImgResId = "RES_ID_" + _charaInfo.FILE_PATH + "_FULL";
+		if (!_strCharaImgResId.Equals(charaImgResId))
 		{
-			_strCharaImgResId = text;
+			_strCharaImgResId = charaImgResId;
 			_sprPhantom.gameObject.SetActive(false);
 			SACB_GetObjectRequest(_strCharaImgResId, typeof(Sprite));
 			StartCoroutine(LoadEndWait_CharaImg());
@@ -119,10 +119,10 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 		}
 		_scrfPhantomInfoFrame.setPhantomInfo(_charaInfo, false);
 		_labelStatusLevelValue.text = $"{_charaInfo.LEVEL,2}" + "/" + _charaInfo.MAX_LEVEL;
-		float num = _charaInfo.INTERVAL_GET_EXP;
-		float num2 = (float)_charaInfo.INTERVAL_GET_EXP + (float)_charaInfo.NEXT_LEVEL_EXP;
-		float num3 = ((!(num2 > 0f)) ? 0f : (num / num2));
-		_objExpGauge.transform.localScale = new Vector3(num3, 1f, 1f);
+		float getExp = _charaInfo.INTERVAL_GET_EXP;
+		float levelExp = (float)_charaInfo.INTERVAL_GET_EXP + (float)_charaInfo.NEXT_LEVEL_EXP;
+		float expRate = ((!(levelExp > 0f)) ? 0f : (getExp / levelExp));
+		_objExpGauge.transform.localScale = new Vector3(expRate, 1f, 1f);
 		_labelNextExp.text = ((_charaInfo.NEXT_LEVEL_EXP <= 0) ? string.Empty : ("あと " + _charaInfo.NEXT_LEVEL_EXP));
 		foreach (UIObjCommon_StatusInfoCell scrStatusInfoCell in _scrStatusInfoCellList)
 		{
@@ -178,7 +178,7 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 	{
 		GameObject obj = WeldaNex.SACustomBehaviour.CreateWork(SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJCOMMON_STATUSINFOCELL"), _gridRoot_status.transform);
 		UIObjCommon_StatusInfoCell component = obj.GetComponent<UIObjCommon_StatusInfoCell>();
-		if ((bool)component)
+		if (component)
 		{
 			component.SetData(strTitle, strUnit, value, buff);
 		}
@@ -189,7 +189,7 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 	{
 		GameObject obj = WeldaNex.SACustomBehaviour.CreateWork(SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJCOMMON_SKILLINFOCELL"), _gridRoot_skill.transform);
 		UIObjCommon_SkillInfoCell component = obj.GetComponent<UIObjCommon_SkillInfoCell>();
-		if ((bool)component)
+		if (component)
 		{
 			component.SetData(skillType, skillInfo);
 		}
@@ -198,8 +198,8 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 
 	public void bt_SwitchClicked()
 	{
-		bool flag = !_objInfoDetailRoot.activeSelf;
-		_objInfoDetailRoot.SetActive(flag);
-		_objPhantomInfoFrameRoot.SetActive(flag);
+		bool isShow = !_objInfoDetailRoot.activeSelf;
+		_objInfoDetailRoot.SetActive(isShow);
+		_objPhantomInfoFrameRoot.SetActive(isShow);
 	}
 }
