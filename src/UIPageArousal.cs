@@ -85,15 +85,15 @@ public class UIPageArousal : UIPageAppBase
         this.SACB_GetObjectRequest("RES_ID_UIOBJ_MATERIALTHUMBNAIL", typeof(GameObject));
         while (!this.SACB_IsPrefabLoadEnd())
         {
-            yield return (object)0;
+            yield return 0;
         }
         while (!UIPageOther_Manual.Status.IsLoadEnd("10004"))
         {
-            yield return (object)0;
+            yield return 0;
         }
         AppDebug.Log("通信完了");
         this.SetInitComplete();
-        yield return (object)0;
+        yield return 0;
     }
 
     protected override bool isPopPageOnStartPage()
@@ -108,7 +108,7 @@ public class UIPageArousal : UIPageAppBase
             this._manualFlag = false;
             if (UIPageOther_Manual.Status.IsDisplayFirstManual("10004"))
             {
-                SAStackManager.@set("UIPageOther_Manual::ManualCode", "10004");
+                SAStackManager.set("UIPageOther_Manual::ManualCode", "10004");
                 base.OwnerScreenManager.PageOpen("RES_ID_UIPageOther_Manual", true);
             }
         }
@@ -199,14 +199,14 @@ public class UIPageArousal : UIPageAppBase
 
     protected override void AppPageBaseAPICallback(APICallHandler handle, DRWwwBase.Header header)
     {
-        bool flag = false;
+        bool isError = false;
         switch (this._loadDiv)
         {
             case UIPageArousal.LOAD_DIV.CHARA_LIST:
                 if (header.getResult<API_item_getList.result>() == null)
                 {
                     AppDebug.LogError("API_item_getList=NULL");
-                    flag = true;
+                    isError = true;
                 }
                 else
                 {
@@ -228,13 +228,13 @@ public class UIPageArousal : UIPageAppBase
                 this._loadScreenObj.SetActive(false);
                 if (header.getResult<API_item_getList.result>() == null)
                 {
-                    flag = true;
+                    isError = true;
                 }
                 else
                 {
                     if (header.getResult<API_item_getList.result>().itemList == null)
                     {
-                        flag = true;
+                        isError = true;
                     }
                     else
                     {
@@ -244,7 +244,7 @@ public class UIPageArousal : UIPageAppBase
                 }
                 break;
         }
-        if (flag)
+        if (isError)
         {
             UIPageCommon_OkDialog.OpenDialog(OwnerScreenManager, "通信エラー", "ただいま回線が大変混雑しています。\nご迷惑をおかけして申し訳ありませんが\n今しばらくお時間を置いてから\n再度アクセスして下さい", false, new Action(Error), string.Empty);
         }
@@ -258,9 +258,9 @@ public class UIPageArousal : UIPageAppBase
             UnityEngine.Object.Destroy(current.gameObject);
         }
         this._materialObjList = new List<UIObj_MaterialThumbnail>();
-        foreach (UILabel current2 in this._haveMaterialLabelList)
+        foreach (UILabel label in this._haveMaterialLabelList)
         {
-            current2.text = string.Empty;
+            label.text = string.Empty;
         }
         if (materialListData != null)
         {
@@ -268,48 +268,48 @@ public class UIPageArousal : UIPageAppBase
             int materialNum = 0;
             this._screenMoveParam.selectMaterialHaveList = new List<int>();
             
-            foreach (API_evolution_getArousalInfo.material current3 in materialListData.materialInfo)
+            foreach (API_evolution_getArousalInfo.material material in materialListData.materialInfo)
             {
                 materialNum++;
-                GameObject gameObject = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_MATERIALTHUMBNAIL"), this._materialGrid.transform);
-                gameObject.name = "MaterialObj";
-                gameObject.GetComponent<BoxCollider>().size = new Vector3(this._materialGrid.cellWidth, this._materialGrid.cellHeight, 0f);
-                gameObject.transform.localScale = new Vector3(0.84f, 0.84f, 1f);
-                UIObj_MaterialThumbnail component = gameObject.GetComponent<UIObj_MaterialThumbnail>();
+                GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_MATERIALTHUMBNAIL"), this._materialGrid.transform);
+                obj.name = "MaterialObj";
+                obj.GetComponent<BoxCollider>().size = new Vector3(this._materialGrid.cellWidth, this._materialGrid.cellHeight, 0f);
+                obj.transform.localScale = new Vector3(0.84f, 0.84f, 1f);
+                UIObj_MaterialThumbnail component = obj.GetComponent<UIObj_MaterialThumbnail>();
                 if (component)
                 {
-                    component.SetData(current3);
+                    component.SetData(material);
                     this._materialObjList.Add(component);
                 }
                 else
                 {
                     AppDebug.LogError("エラー : co == null");
-                    UnityEngine.Object.Destroy(gameObject);
+                    UnityEngine.Object.Destroy(obj);
                     materialNum--;
                     continue;
                 }
-                int num = 0;
-                string text = "-";
+                int haveCount = 0;
+                string haveCountText = "-";
                 
-                foreach (API_item_getList.itemInfo current4 in this._haveMaterialAPIResult)
+                foreach (API_item_getList.itemInfo haveItem in this._haveMaterialAPIResult)
                 {
-                    if (current3.ITEM_CODE == current4.ITEM_CODE)
+                    if (material.ITEM_CODE == haveItem.ITEM_CODE)
                     {
-                        num = current4.COUNT;
+                        haveCount = haveItem.COUNT;
                         break;
                     }
                 }
-                if (num < current3.AMOUNT)
+                if (haveCount < material.AMOUNT)
                 {
                     confirmationFlag = false;
                     component.SetDarkCover(true);
                 }
-                if (num > 0)
+                if (haveCount > 0)
                 {
-                    text = num.ToString();
+                    haveCountText = haveCount.ToString();
                 }
-                this._haveMaterialLabelList[materialNum - 1].text = string.Format("所持数\n{0}", text);
-                this._screenMoveParam.selectMaterialHaveList.Add(num);
+                this._haveMaterialLabelList[materialNum - 1].text = string.Format("所持数\n{0}", haveCountText);
+                this._screenMoveParam.selectMaterialHaveList.Add(haveCount);
             }
             if (materialNum <= 0)
             {
@@ -543,7 +543,7 @@ public class UIPageArousal : UIPageAppBase
         {
             return "43_603";
         }
-        int num = 0;
+        int materialCount = 0;
         foreach (API_evolution_getArousalInfo.material current in this._evolutionGetArousalInfoAPIResult.materialInfo)
         {
             if (current.ITEM_CODE < 0)
@@ -566,7 +566,7 @@ public class UIPageArousal : UIPageAppBase
             {
                 return "43_705";
             }
-            num++;
+            materialCount++;
         }
         return "NotError";
     }
@@ -584,22 +584,21 @@ public class UIPageArousal : UIPageAppBase
             UnityEngine.Object.Destroy(current);
         }
         this._cellObjects = new List<UIObj_CharacterThumbnail>();
-        int num = 0;
-        foreach (API_item_getList.charaInfo current2 in itemAPIResult.charaList)
+        int charaCount = 0;
+        foreach (API_item_getList.charaInfo charaInfo in itemAPIResult.charaList)
         {
-            num++;
-            GameObject gameObject = null;
-            gameObject = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_CHARACTERTHUMBNAIL"), this._charaListGrid.transform);
-            gameObject.name = "CharaItem";
-            gameObject.GetComponent<BoxCollider>().size = new Vector3(this._charaListGrid.cellWidth, this._charaListGrid.cellHeight, 0f);
-            UIObj_CharacterThumbnail component = gameObject.GetComponent<UIObj_CharacterThumbnail>();
+            charaCount++;
+            GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_CHARACTERTHUMBNAIL"), this._charaListGrid.transform);
+            obj.name = "CharaItem";
+            obj.GetComponent<BoxCollider>().size = new Vector3(this._charaListGrid.cellWidth, this._charaListGrid.cellHeight, 0f);
+            UIObj_CharacterThumbnail component = obj.GetComponent<UIObj_CharacterThumbnail>();
             if (component)
             {
-                component.SetData(OwnerScreenManager, current2);
+                component.SetData(OwnerScreenManager, charaInfo);
                 component.SetFormationScreenFlag(false);
                 component.SetFormationDarkCover(true);
                 component.SetFormationIconDraw(true);
-                if (current2.IS_AROUSAL == 1 || current2.IS_ENHANCE_MATERIAL == 1)
+                if (charaInfo.IS_AROUSAL == 1 || charaInfo.IS_ENHANCE_MATERIAL == 1)
                 {
                     component.SetDerkFlag(true);
                 }
@@ -608,15 +607,15 @@ public class UIPageArousal : UIPageAppBase
             else
             {
                 AppDebug.LogError("エラー : co == null");
-                UnityEngine.Object.Destroy(gameObject);
-                num--;
+                UnityEngine.Object.Destroy(obj);
+                charaCount--;
             }
         }
         this._sortMenu.SetListItem(OwnerScreenManager, this._cellObjects, this._scrollRoot, this._charaListGrid, -1);
         this._sortSetFlag = true;
-        if (SAStackManager.@get<UIPageArousal.SortParam>() != null)
+        if (SAStackManager.get<UIPageArousal.SortParam>() != null)
         {
-            UIPageArousal.SortParam sortParam = SAStackManager.@get<UIPageArousal.SortParam>();
+            UIPageArousal.SortParam sortParam = SAStackManager.get<UIPageArousal.SortParam>();
             this._sortMenu.ListSort(sortParam.sortDiv);
         }
         else
@@ -636,7 +635,7 @@ public class UIPageArousal : UIPageAppBase
         switch (name)
         {
             case "btOK":
-                SAStackManager.@set<List<GameObject>>(new List<GameObject>
+                SAStackManager.set<List<GameObject>>(new List<GameObject>
                     {
                         this._selectDrawItemObj.gameObject
                     });
@@ -654,7 +653,7 @@ public class UIPageArousal : UIPageAppBase
             case "btArousal":
                 this._screenMoveParam.selectCharaInfo = this._charaSelectItem.GetCharaInfo();
                 this._screenMoveParam.selectCharaMaterial = this._charaSelectItem.GetMaterial().materialInfo;
-                SAStackManager.@set<UIPageArousal.ScreenMoveParam>(this._screenMoveParam);
+                SAStackManager.set<UIPageArousal.ScreenMoveParam>(this._screenMoveParam);
                 base.OwnerScreenManager.PageOpen("RES_ID_UIPAGEAROUSAL_CONFIRMATION", true);
                 return;
 
@@ -663,7 +662,7 @@ public class UIPageArousal : UIPageAppBase
                 return;
 
             case "btTips":
-                SAStackManager.@set("UIPageOther_Manual::ManualCode", "10004");
+                SAStackManager.set("UIPageOther_Manual::ManualCode", "10004");
                 base.OwnerScreenManager.PageOpen("RES_ID_UIPageOther_Manual", true);
                 return;
         }
@@ -811,7 +810,7 @@ public class UIPageArousal : UIPageAppBase
         base.UIShowContentTriggerd();
         if (this._sortSetFlag)
         {
-            SAStackManager.@set<UIPageArousal.SortParam>(new UIPageArousal.SortParam
+            SAStackManager.set<UIPageArousal.SortParam>(new UIPageArousal.SortParam
                 {
                     sortDiv = this._sortMenu.GetNowSortDiv()
                 });
