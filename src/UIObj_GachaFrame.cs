@@ -232,7 +232,7 @@ public class UIObj_GachaFrame : SACustomBehaviour
 	public void BuyGacha()
 	{
 		UIPageGacha_Top.SetScrollViewOffsetID(this._gachaData.GACHA_CODE);
-		SAStackManager.@set	(	new UIPageGacha_Top.ScreenMoveParam()
+		SAStackManager.set	(	new UIPageGacha_Top.ScreenMoveParam()
 		                     	{
 			loadDiv				=	UIPageGacha_Top.LOAD_DIV.BUY_GACHA,
 			selectGachaData		=	_gachaData

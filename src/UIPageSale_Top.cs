@@ -73,10 +73,10 @@ public class UIPageSale_Top : UIPageAppBase
 		SACB_GetObjectRequest(LIST_OBJ_RES_ID, typeof(GameObject));
 		while (!SACB_IsPrefabLoadEnd())
 		{
-			yield return (object)0;
+			yield return 0;
 		}
 		SetInitComplete();
-		yield return (object)0;
+		yield return 0;
 	}
 
 	protected override bool isPopPageOnStartPage()

@@ -10,7 +10,7 @@ public class UIPageTitle_RegisterCode : UIPageAppBase
 
 	protected override void UIInit()
 	{
-		UIPageTitle_TakeOver.ScreenMoveParam param = WeldaNex.SAStackManager.@get<UIPageTitle_TakeOver.ScreenMoveParam>();
+		UIPageTitle_TakeOver.ScreenMoveParam param = WeldaNex.SAStackManager.get<UIPageTitle_TakeOver.ScreenMoveParam>();
 		_takeOverID = param.takeoverGetCodeResult.takeOverCode;
 		_userID = AccountManager.UserId;
 

@@ -67,7 +67,7 @@ public class UIPageTitle_TakeOver : UIPageAppBase
 
 			ScreenMoveParam screenMoveParam = new ScreenMoveParam();
 			screenMoveParam.takeoverGetCodeResult = header.getResult<API_takeover_getCode.result>();
-			WeldaNex.SAStackManager.@set(screenMoveParam);
+			WeldaNex.SAStackManager.set(screenMoveParam);
 
 			AppDebug.LogWarning("takeOverCode issued");
 

@@ -13,9 +13,9 @@ public class UIScreenSale : SAUIScreenBase
 		SAUIOverFrameManager ofParent = GetComponent<SAUIOverFrameManager>();
 		while (!ofParent.IsStateIdle)
 		{
-			yield return (object)0;
+			yield return 0;
 		}
 		SetInitComplete();
-		yield return (object)0;
+		yield return 0;
 	}
 }
