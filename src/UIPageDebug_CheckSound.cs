@@ -196,17 +196,15 @@ public class UIPageDebug_CheckSound : UIPageAppBase
         foreach( int id in bgmList )
         {
             string resourceId = "RES_ID_BGM_" + id.ToString("0000");
-            string text2 = string.Empty;
 
-            _labelEffectCodeList.text += "\n[url=" + resourceId + "]" + "[" + "[FAFAD2]" + resourceId + text2 + "[-]" + "]" + "[/url]";
+            _labelEffectCodeList.text += "\n[url=" + resourceId + "]" + "[" + "[FAFAD2]" + resourceId + "[-]" + "]" + "[/url]";
         }
 
         foreach (int id in seList)
         {
             string resourceId = "RES_ID_SE_" + id.ToString("0000");
-            string text2 = string.Empty;
 
-            _labelEffectCodeList.text += "\n[url=" + resourceId + "]" + "[" + "[FAFAD2]" + resourceId + text2 + "[-]" + "]" + "[/url]";
+            _labelEffectCodeList.text += "\n[url=" + resourceId + "]" + "[" + "[FAFAD2]" + resourceId + "[-]" + "]" + "[/url]";
         }
 
 
