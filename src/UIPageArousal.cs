@@ -81,8 +81,8 @@ public class UIPageArousal : UIPageAppBase
     private IEnumerator LoadEndWait()
     {
         UIPageOther_Manual.Status.GetLoadRequest("10004");
-        this.SACB_GetObjectRequest("RES_ID_UIOBJ_CHARACTERTHUMBNAIL", typeof(GameObject));
-        this.SACB_GetObjectRequest("RES_ID_UIOBJ_MATERIALTHUMBNAIL", typeof(GameObject));
+        this.SACB_GetObjectRequest(LIST_OBJ_RES_ID, typeof(GameObject));
+        this.SACB_GetObjectRequest(MATERIAL_OBJ_RES_ID, typeof(GameObject));
         while (!this.SACB_IsPrefabLoadEnd())
         {
             yield return 0;
@@ -271,7 +271,7 @@ public class UIPageArousal : UIPageAppBase
             foreach (API_evolution_getArousalInfo.material material in materialListData.materialInfo)
             {
                 materialNum++;
-                GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_MATERIALTHUMBNAIL"), this._materialGrid.transform);
+                GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>(MATERIAL_OBJ_RES_ID), this._materialGrid.transform);
                 obj.name = "MaterialObj";
                 obj.GetComponent<BoxCollider>().size = new Vector3(this._materialGrid.cellWidth, this._materialGrid.cellHeight, 0f);
                 obj.transform.localScale = new Vector3(0.84f, 0.84f, 1f);
@@ -588,8 +588,8 @@ public class UIPageArousal : UIPageAppBase
         foreach (API_item_getList.charaInfo charaInfo in itemAPIResult.charaList)
         {
             charaCount++;
-            GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_CHARACTERTHUMBNAIL"), this._charaListGrid.transform);
-            obj.name = "CharaItem";
+            GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>(LIST_OBJ_RES_ID), this._charaListGrid.transform);
+            obj.name = CHARA_LIST_OBJ_NAME;
             obj.GetComponent<BoxCollider>().size = new Vector3(this._charaListGrid.cellWidth, this._charaListGrid.cellHeight, 0f);
             UIObj_CharacterThumbnail component = obj.GetComponent<UIObj_CharacterThumbnail>();
             if (component)
@@ -642,7 +642,7 @@ public class UIPageArousal : UIPageAppBase
                 base.OwnerScreenManager.PageOpen("RES_ID_UIPAGESALE_CONFIRMATION", true);
                 return;
 
-            case "CharaItem":
+            case CHARA_LIST_OBJ_NAME:
                 this.SelectItemSet(btn.gameObject);
                 return;
 
@@ -704,9 +704,9 @@ public class UIPageArousal : UIPageAppBase
             {
                 this.MaterialListObjCreate(this._charaSelectItem.GetMaterial());
             }
-            GameObject gameObject = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>("RES_ID_UIOBJ_CHARACTERTHUMBNAIL"), this._selectCharaItemPos);
-            gameObject.name = "CharaItem";
-            UIObj_CharacterThumbnail component = gameObject.GetComponent<UIObj_CharacterThumbnail>();
+            GameObject obj = SACustomBehaviour.CreateWork(base.SACB_GetLoadedPrefab<GameObject>(LIST_OBJ_RES_ID), this._selectCharaItemPos);
+            obj.name = CHARA_LIST_OBJ_NAME;
+            UIObj_CharacterThumbnail component = obj.GetComponent<UIObj_CharacterThumbnail>();
             if (component)
             {
                 component.SetFormationDarkCover(true);
@@ -773,35 +773,35 @@ public class UIPageArousal : UIPageAppBase
 
     private void SetScrollViewCell(List<UIObj_CharacterThumbnail> cellObjList, bool stertFlag = false)
     {
-        float num = this._charaListGrid.cellHeight * (float)(cellObjList.Count / this._charaListGrid.maxPerLine);
-        float num2 = this._charaListGrid.cellWidth * (float)this._charaListGrid.maxPerLine;
-        float y = this._scrollRoot.GetComponent<UIPanel>().GetViewSize().y;
-        float y2 = this._scrollRoot.GetComponent<UIPanel>().clipOffset.y;
+        float height = this._charaListGrid.cellHeight * (float)(cellObjList.Count / this._charaListGrid.maxPerLine);
+        float width = this._charaListGrid.cellWidth * (float)this._charaListGrid.maxPerLine;
+        float screenHeight = this._scrollRoot.GetComponent<UIPanel>().GetViewSize().y;
+        float offsetHeight = this._scrollRoot.GetComponent<UIPanel>().clipOffset.y;
         if (cellObjList.Count % this._charaListGrid.maxPerLine > 0)
         {
-            num += this._charaListGrid.cellHeight;
+            height += this._charaListGrid.cellHeight;
         }
         if (stertFlag)
         {
-            float num3 = -num / 2f + this._charaListGrid.transform.localPosition.y + this._charaListGrid.cellHeight / 2f;
-            this._widget.height = (int)num;
-            this._widget.width = (int)num2;
-            this._widget.transform.localPosition = new Vector3(0f, num3, 0f);
+            float posY = -height / 2f + this._charaListGrid.transform.localPosition.y + this._charaListGrid.cellHeight / 2f;
+            this._widget.height = (int)height;
+            this._widget.width = (int)width;
+            this._widget.transform.localPosition = new Vector3(0f, posY, 0f);
             this._widget.gameObject.SetActive(true);
         }
-        int num4 = 0;
+        int i = 0;
         foreach (UIObj_CharacterThumbnail current in cellObjList)
         {
-            GameObject gameObject = current.gameObject;
-            if (gameObject.transform.localPosition.y <= y2 + 110f && gameObject.transform.localPosition.y >= y2 - 110f - y)
+            GameObject obj = current.gameObject;
+            if (obj.transform.localPosition.y <= offsetHeight + GRID_OVER_TOP_MAX && obj.transform.localPosition.y >= offsetHeight - GRID_OVER_UNDER_MAX - screenHeight)
             {
-                gameObject.SetActive(true);
+                obj.SetActive(true);
             }
             else
             {
-                gameObject.SetActive(false);
+                obj.SetActive(false);
             }
-            num4++;
+            i++;
         }
     }
 
