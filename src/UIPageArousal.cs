@@ -758,13 +758,13 @@ public class UIPageArousal : UIPageAppBase
         this.SetScrollViewCell(this._cellObjects, false);
         if (this._dialogHideFlag)
         {
-            GameObject gameObject = base.gameObject.transform.parent.gameObject;
-            if (gameObject.transform.FindChild("UIPageCommon_APIConnectDialog") != null)
+            GameObject nowDialogObj = base.gameObject.transform.parent.gameObject;
+            if (nowDialogObj.transform.FindChild("UIPageCommon_APIConnectDialog") != null)
             {
                 this._dialogHideFlag = false;
-                GameObject gameObject2 = gameObject.transform.FindChild("UIPageCommon_APIConnectDialog").gameObject;
-                gameObject2.transform.FindChild("board").gameObject.SetActive(false);
-                gameObject2.transform.FindChild("NowLoading").gameObject.SetActive(false);
+                GameObject dialogObj = nowDialogObj.transform.FindChild("UIPageCommon_APIConnectDialog").gameObject;
+                dialogObj.transform.FindChild("board").gameObject.SetActive(false);
+                dialogObj.transform.FindChild("NowLoading").gameObject.SetActive(false);
                 return;
             }
             AppDebug.LogWarning("parentObj=NULL");
