@@ -221,6 +221,6 @@ public class DRWwwManager : DRWwwBase
 			WWWCallback resultCallback = callback;
 			callback = head => { Debug.Log("API result: " + api + " " + head._errorCode + " " + MiniJSON.Json.Serialize(head._result)); if (resultCallback != null) resultCallback(head); };
 		}
-		StartCoroutine(callApi2(GetAPIPath(api), callback, param ?? new Dictionary<string, string>()));
+		StartCoroutine(callApi2(GetAPIPath(api), callback, param));
 	}
 }

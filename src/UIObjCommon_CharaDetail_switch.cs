@@ -73,12 +73,8 @@ public class UIObjCommon_CharaDetail_switch : AppCustomBehaviour
 			_strCharaImgResId = charaImgResId;
 			_sprPhantom.gameObject.SetActive(false);
 			SACB_GetObjectRequest(_strCharaImgResId, typeof(Sprite));
-			StartCoroutine(LoadEndWait_CharaImg());
 		}
-		else
-		{
-			StartCoroutine(LoadEndWait_CharaImg());
-		}
+		StartCoroutine(LoadEndWait_CharaImg());
 	}
 
 	private IEnumerator LoadEndWait()
