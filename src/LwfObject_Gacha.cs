@@ -215,8 +215,8 @@ public class LwfObject_Gacha : LWFObjectBase {
 		_lwfParam							= SAStackManager.get( "lwfParam" ) as Dictionary<string, string>;
 		rarityCD							= int.Parse( _lwfParam["RARE_RANK"] ) / 10;
 
-		AppDebug.Log("_lwfParam[\"RARE_RANK_MIN\"] = " + _lwfParam["RARE_RANK_MIN"]);
 		if (_lwfParam.ContainsKey ("RARE_RANK_MIN")) {
+			AppDebug.Log("_lwfParam[\"RARE_RANK_MIN\"] = " + _lwfParam["RARE_RANK_MIN"]);
 			//指定があった場合は再設定。
 			lowestRareRank = _GetMovieRank(int.Parse(_lwfParam["RARE_RANK_MIN"]) / 10);	
 		}

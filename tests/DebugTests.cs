@@ -24,7 +24,7 @@ public class DebugTests
 		{
 			player.Run("wait 7\nquit\n");	// boot: the DB the checks list from
 			var output = player.Run("wait 1\n"
-				+ "click bt_DebugCheckLwf\nwait 1\ninput _sentenceLabel GACHA_ITEM_FILE_PATH:60100001,SENARIO_CHARA_ITEM_CODE:60100001,RARE_RANK:50,RARE_RANK_MIN:30,PAGE_DIV:1\n"
+				+ "click bt_DebugCheckLwf\nwait 1\ninput _sentenceLabel GACHA_ITEM_FILE_PATH:60100001,SENARIO_CHARA_ITEM_CODE:60100001,RARE_RANK:50,PAGE_DIV:1\n"
 				+ "click btGacha\nwait 3\nclick\nwait 1\nclick btBack\nwait 1\n"
 				+ "click bt_DebugTalk\nwait 1\nclick bt_Test01\nwait 2\nshow\nclick bt_Skip\nwait 2\nclick bt_Back\nwait 1\n"
 				+ "click bt_DebugCheckImage\nwait 1\ninput _searchKey i50110000\nclick btSearch\nclick RES_ID_UIObjDebug_CheckImage_Cell#1\nwait 1\nclick btBack\nwait 1\n"
