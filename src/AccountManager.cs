@@ -136,6 +136,7 @@ public class AccountManager : MonoBehaviour {
 							QuestTotalDamage = int.Parse(buf_val);
 						} catch (System.Exception){ AppDebug.LogError("引き継ぎ失敗 : QuestTotalDamage=" + buf_val);}
 						break;
+				case ("SECOND_STAGE"):		PlayerPrefs.SetString("SECOND_STAGE", buf_val); break;
 				case ("AREA_FIRST_SHOW"):
 						try{
 							AreaFirstShowList = deserializeFromString<List<int>>(buf_val);

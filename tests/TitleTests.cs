@@ -165,6 +165,7 @@ public class TitleTests
 		AccountManager.TutorialStep = "STEP_990_FINISHED";
 		AccountManager.QuestComboCnt = 7;
 		AccountManager.isWatched = true;
+		PlayerPrefs.SetString("SECOND_STAGE", "1");
 		var context = AccountManager.GetUserContext();
 		Assert.DoesNotContain("STEP_990", context);
 
@@ -172,11 +173,13 @@ public class TitleTests
 		AccountManager.TutorialStep = "STEP_10_TALK1";
 		AccountManager.QuestComboCnt = 0;
 		AccountManager.isWatched = false;
+		PlayerPrefs.SetString("SECOND_STAGE", "");
 		Assert.True(AccountManager.SetUserContext(context));
 		Assert.Equal("ひきつぎ", AccountManager.UserName);
 		Assert.Equal("STEP_990_FINISHED", AccountManager.TutorialStep);
 		Assert.Equal(7, AccountManager.QuestComboCnt);
 		Assert.Equal("true", PlayerPrefs.GetString("IS_WATCHED"));	// the opening stays seen at the next start
+		Assert.Equal("1", PlayerPrefs.GetString("SECOND_STAGE"));
 	}
 
 	/// <summary>サーバの答え: 何も無い header に書き換える値 ("名前:JSONの値") と result</summary>
