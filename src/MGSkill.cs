@@ -139,8 +139,8 @@ public abstract class MGSkill
 	 */
 	public static API_maingame_startQuest.skillEffectInfo getPoison(MGChrParam prm)
 	{
-		if (prm.Skill.ExecuteList.ContainsKey(( int )MGDef.SKILL_EFFECT_DIV.REGENERATION) == true) {
-			return prm.Skill.ExecuteList[( int )MGDef.SKILL_EFFECT_DIV.REGENERATION].SkEffInfo;
+		if (prm.Skill.ExecuteList.ContainsKey(( int )MGDef.SKILL_EFFECT_DIV.STATE_ERROR_POISON) == true) {
+			return prm.Skill.ExecuteList[( int )MGDef.SKILL_EFFECT_DIV.STATE_ERROR_POISON].SkEffInfo;
 		}
 
 		return null;
